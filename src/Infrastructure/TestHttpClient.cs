@@ -1,0 +1,25 @@
+namespace TestScenarios.Infrastructure
+{
+    using System.Net.Http;
+    using Torvonix.LightBusinessObjects.Infrastructure;
+    using Torvonix.LightBusinessObjects.Infrastructure.Configurations;
+    using Torvonix.LightBusinessObjects.Infrastructure.ErrorHandling;
+    using Torvonix.LightBusinessObjects.Infrastructure.Operations;
+    using Torvonix.LightBusinessObjects.Infrastructure.Security;
+
+    /// <seealso cref="Torvonix.LightBusinessObjects.Infrastructure.TorvonixHttpClientBase" />
+    public class TestHttpClient : TorvonixHttpClientBase
+    {
+        /// <summary>
+        /// Gets the HTTP client instance.
+        /// </summary>
+        /// <returns></returns>
+        public new HttpClient GetHttpClientInstance()
+        {
+            // "new" hides the base member instead of overriding it. This method is reached only
+            // through a TestHttpClient reference; a call through TorvonixHttpClientBase binds to the
+            // base method.
+            return base.GetHttpClientInstance();
+        }
+    }
+}

@@ -384,7 +384,7 @@ namespace TestScenarios
         /// <param name="levelsToLoad">The levels to load.</param>
         public virtual void LoadAttributes(Collection<string> attributeNames = null, int levelsToLoad = 0)
         {
-            this.Entity = GenericGetsScenario.LoadObjectAttributes<T>(this.Entity, attributeNames, levelsToLoad);
+            this.Entity = GenericGetsScenario.LoadAttributes<T>(this.Entity, attributeNames, levelsToLoad);
         }
 
         /// <summary>

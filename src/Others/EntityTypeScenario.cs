@@ -19,14 +19,10 @@ namespace TestScenarios.Others
     using Torvonix.Foundation.Common;
     using Torvonix.Foundation.BusinessOrchestration;
     using Torvonix.Foundation.BusinessObjects;
-    using Torvonix.Foundation.BusinessObjects.Abstract;
     using Torvonix.Foundation.BusinessOrchestration.EntityTypeManagement.InputObjects;
     using TestScenarios.GenericServicesScenario;
 
-    using Torvonix.Foundation.BusinessOrchestration.EntityObjectManagement.InputObjects;
     using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement;
-    using TestScenarios.MetafieldScenarios;
-    using TestScenarios.AttributeScenario;
     #endregion
 
     #region Application Directives

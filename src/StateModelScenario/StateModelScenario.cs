@@ -38,7 +38,7 @@ namespace TestScenarios.StateModelScenario
             return CreateStateModel(stateModelName, withFinalState, null, 5);
         }
 
-        public static StateModel CreateStateModel(string stateModelName, bool withFinalState, string entityTypeName, int numberOfStates)
+        public static StateModel CreateStateModel(string stateModelName, bool withFinalState, string entityTypeName, int numberOfStates = 5)
         {
             // The cast picks the string-layout overload over the long? data-group overload.
             // Without it, the null argument would be ambiguous.

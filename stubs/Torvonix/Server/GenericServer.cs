@@ -193,7 +193,7 @@ namespace Torvonix.Foundation.Server
         }
 
         /// <summary>
-        /// The object with the attributes of those names, or all when none are named.
+        /// The object given, with the stored attributes of those names, or all when none are named.
         /// </summary>
         internal static T LoadAttributes<T>(T value, ICollection<string> names) where T : Entity
         {
@@ -207,7 +207,7 @@ namespace Torvonix.Foundation.Server
                 }
             }
 
-            T entity = Plain(stored);
+            T entity = Store.Copy(value);
             entity.Attributes = attributes;
             return entity;
         }
@@ -239,7 +239,7 @@ namespace Torvonix.Foundation.Server
         }
 
         /// <summary>
-        /// The object with its relations of those names, or all when none are named.
+        /// The object given, with its stored relations of those names, or all when none are named.
         /// </summary>
         internal static T LoadRelations<T>(T value, ICollection<string> names) where T : Entity
         {
@@ -250,7 +250,7 @@ namespace Torvonix.Foundation.Server
                 relations.Add(relation);
             }
 
-            T entity = Plain(stored);
+            T entity = Store.Copy(value);
             entity.Relations = relations;
             return entity;
         }
@@ -299,7 +299,7 @@ namespace Torvonix.Foundation.Server
         }
 
         /// <summary>
-        /// The object with its current states in those state models, or in all when none are given.
+        /// The object given, with its stored current states in those state models, or in all when none are given.
         /// </summary>
         internal static T LoadStateModels<T>(T value, IEnumerable<StateModel> stateModels) where T : Entity
         {
@@ -313,7 +313,7 @@ namespace Torvonix.Foundation.Server
                 }
             }
 
-            T entity = Plain(stored);
+            T entity = Store.Copy(value);
             entity.CurrentStates = states;
             return entity;
         }

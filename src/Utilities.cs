@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
 using Torvonix.Foundation.BusinessObjects;
@@ -52,6 +55,27 @@ namespace TestScenarios
             /// Variable length text
             /// </summary>
             VarChar
+        }
+
+        #endregion
+
+        #region Settings
+
+        /// <summary>
+        /// The working folder for document files: the <c>SharePath</c> application setting, else the temporary folder.
+        /// </summary>
+        public static string SharePath
+        {
+            get { return ConfigurationManager.AppSettings["SharePath"] ?? Path.GetTempPath(); }
+        }
+
+        /// <summary>
+        /// The address (a path or a URL) of the sample document, downloaded when it is missing: the <c>ShareFileName</c>
+        /// application setting, else the blank sample that ships with the library.
+        /// </summary>
+        public static string ShareFileName
+        {
+            get { return ConfigurationManager.AppSettings["ShareFileName"] ?? Path.Combine(Path.GetDirectoryName(typeof(Utilities).Assembly.Location), "Data", "A_Tale_of_Two_Cities_T.pdf"); }
         }
 
         #endregion
@@ -131,6 +155,37 @@ namespace TestScenarios
             dataSet.WriteXmlSchema(schema);
             dataSet.WriteXml(data);
             return new NgpDataSet { XMLSchema = schema.ToString(), DataXML = data.ToString() };
+        }
+
+        /// <summary>
+        /// The checksum of a file's content.
+        /// </summary>
+        /// <param name="filePathAndName">The file</param>
+        /// <returns>The SHA-256 hash of the content, in hexadecimal digits</returns>
+        public static string GenerateChecksumFromFile(string filePathAndName)
+        {
+            return Checksum(File.ReadAllBytes(filePathAndName));
+        }
+
+        /// <summary>
+        /// The checksum of a text.
+        /// </summary>
+        /// <param name="text">The text</param>
+        /// <returns>The SHA-256 hash of the text's UTF-8 bytes, in hexadecimal digits</returns>
+        public static string GenerateChecksumFromString(string text)
+        {
+            return Checksum(Encoding.UTF8.GetBytes(text));
+        }
+
+        /// <summary>
+        /// The SHA-256 hash of the data, in hexadecimal digits.
+        /// </summary>
+        private static string Checksum(byte[] data)
+        {
+            using (SHA256 sha256 = SHA256.Create())
+            {
+                return BitConverter.ToString(sha256.ComputeHash(data)).Replace("-", string.Empty);
+            }
         }
 
         #endregion

@@ -2,10 +2,6 @@ namespace TestScenarios.Infrastructure
 {
     using System.Net.Http;
     using Torvonix.LightBusinessObjects.Infrastructure;
-    using Torvonix.LightBusinessObjects.Infrastructure.Configurations;
-    using Torvonix.LightBusinessObjects.Infrastructure.ErrorHandling;
-    using Torvonix.LightBusinessObjects.Infrastructure.Operations;
-    using Torvonix.LightBusinessObjects.Infrastructure.Security;
 
     /// <seealso cref="Torvonix.LightBusinessObjects.Infrastructure.TorvonixHttpClientBase" />
     public class TestHttpClient : TorvonixHttpClientBase

@@ -114,7 +114,7 @@ namespace Torvonix.Foundation.Server
         /// </summary>
         protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
-            HttpResponseMessage response = new HttpResponseMessage(HttpStatusCode.OK) { RequestMessage = request };
+            HttpResponseMessage response = new HttpResponseMessage(HttpStatusCode.OK);
             try
             {
                 MultipartContent parts = request.Content as MultipartContent;

@@ -150,7 +150,7 @@ namespace TestScenarios
             for (int i = 0; i < numberOfParagraphs; i++)
             {
                 int numberOfSentences = RandomInt(3, 7);
-                paragraphs.Add(string.Join(" ", Enumerable.Range(0, numberOfSentences).Select(s => Sentence(grammarType))));
+                paragraphs.Add(LorumIpsumSentenceGenerator(numberOfSentences, grammarType));
             }
 
             string text = string.Join(Environment.NewLine, paragraphs);
@@ -160,6 +160,17 @@ namespace TestScenarios
             }
 
             return text;
+        }
+
+        /// <summary>
+        /// Sentences of random text from the word list of a grammar.
+        /// </summary>
+        /// <param name="sentences">The number of sentences, each of four to twelve words</param>
+        /// <param name="grammarType">The grammar</param>
+        /// <returns>The sentences, separated by a space</returns>
+        public static string LorumIpsumSentenceGenerator(int sentences, GrammarType grammarType)
+        {
+            return string.Join(" ", Enumerable.Range(0, sentences).Select(s => Sentence(grammarType)));
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using Torvonix.Foundation.BusinessObjects.Cultures;
-using Torvonix.Foundation.BusinessObjects.QueryObjects;
 using Torvonix.Foundation.BusinessOrchestration.LocalizationManagement.InputObjects;
 using System;
 using TestScenarios.GenericServicesScenario;

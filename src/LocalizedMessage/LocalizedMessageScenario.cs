@@ -39,7 +39,7 @@ namespace TestScenarios.LocalizedMessage
         /// <summary>
         /// The Culture
         /// </summary>
-        public Culture Culture { get; set; }
+        public Torvonix.Foundation.BusinessObjects.Cultures.Culture Culture { get; set; }
 
         private bool _isCreated = false;
 
@@ -77,7 +77,7 @@ namespace TestScenarios.LocalizedMessage
             {
                 // The culture is looked up once, the first time it is needed, and cached; every
                 // message built afterwards shares the same en-US instance.
-                Culture = GenericGetsScenario.GetObjectByName<Culture>("en-US");
+                Culture = GenericGetsScenario.GetObjectByName<Torvonix.Foundation.BusinessObjects.Cultures.Culture>("en-US");
             }
             return new Torvonix.Foundation.BusinessObjects.Cultures.LocalizedMessage()
             {
@@ -116,7 +116,7 @@ namespace TestScenarios.LocalizedMessage
             // been set yet.
             if (LocalizedMessages.Any(a => a.Culture == null) && Culture == null)
             {
-                Culture = GenericGetsScenario.GetObjectByName<Culture>("en-US");
+                Culture = GenericGetsScenario.GetObjectByName<Torvonix.Foundation.BusinessObjects.Cultures.Culture>("en-US");
             }
             // If even one message has no culture, every message is given the scenario culture,
             // which overwrites cultures that were set on purpose.

@@ -1,5 +1,4 @@
 using Torvonix.Foundation.BusinessObjects;
-using Torvonix.Foundation.BusinessOrchestration.InputObjects.GenericInputObjects;
 using Torvonix.Foundation.BusinessOrchestration.NameGeneratorManagement;
 using Torvonix.Foundation.BusinessOrchestration.NameGeneratorManagement.InputObjects;
 using Torvonix.Foundation.Common.Base;

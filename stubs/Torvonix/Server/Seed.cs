@@ -32,7 +32,7 @@ namespace Torvonix.Foundation.Server
         /// <summary>
         /// The business-object classes whose entity types the library looks up by name.
         /// </summary>
-        private static readonly Type[] EntityTypes = { typeof(Site) };
+        private static readonly Type[] EntityTypes = { typeof(Site), typeof(Multimedia) };
 
         /// <summary>
         /// The lookup tables that the scenarios fill.
@@ -45,6 +45,7 @@ namespace Torvonix.Foundation.Server
         internal static void Fill()
         {
             Store.Insert(new Folder { Name = "\\", Description = "Root folder" });
+            Store.Insert(new BusinessObjects.Cultures.Culture { Name = "en-US", Description = "English (United States)" });
             foreach (Tuple<string, Type> scalarType in ScalarTypes)
             {
                 Store.Insert(new ScalarType { Name = scalarType.Item1, NativeType = scalarType.Item2.FullName });

@@ -90,6 +90,16 @@ namespace TestScenarios
             return new GetObjectByNameInput { Type = new ScalarType(), Name = name }.GetObjectByNameSync().Instance as ScalarType;
         }
 
+        /// <summary>
+        /// The current account as DOMAIN\user.
+        /// </summary>
+        public static string DomainUserName { get { return Environment.UserDomainName + "\\" + Environment.UserName; } }
+
+        /// <summary>
+        /// The current date and time in UTC.
+        /// </summary>
+        public static DateTime CurrentUTCDateTime { get { return DateTime.UtcNow; } }
+
         #endregion
 
         #region Conversions

@@ -149,7 +149,7 @@ namespace TestScenarios
             List<string> paragraphs = new List<string>();
             for (int i = 0; i < numberOfParagraphs; i++)
             {
-                int numberOfSentences = RandomInt(3, 7);
+                int numberOfSentences = RandomNumber(3, 7);
                 paragraphs.Add(string.Join(" ", Enumerable.Range(0, numberOfSentences).Select(s => Sentence(grammarType))));
             }
 
@@ -168,7 +168,7 @@ namespace TestScenarios
         private static string Sentence(GrammarType grammarType)
         {
             string[] list = words[grammarType];
-            return Sentence(Enumerable.Range(0, RandomInt(4, 13)).Select(i => list[RandomInt(0, list.Length)]));
+            return Sentence(Enumerable.Range(0, RandomNumber(4, 13)).Select(i => list[RandomNumber(0, list.Length)]));
         }
 
         /// <summary>
@@ -183,12 +183,39 @@ namespace TestScenarios
         /// <summary>
         /// A random integer from min up to, not including, max.
         /// </summary>
-        private static int RandomInt(int min, int max)
+        public static int RandomNumber(int min, int max)
         {
             lock (random)
             {
                 return random.Next(min, max);
             }
+        }
+
+        /// <summary>
+        /// A random double from 0 up to, not including, 1.
+        /// </summary>
+        public static double RandomDouble()
+        {
+            lock (random)
+            {
+                return random.NextDouble();
+            }
+        }
+
+        /// <summary>
+        /// A random decimal from 0 up to, not including, 1.
+        /// </summary>
+        public static decimal RandomDecimal()
+        {
+            return (decimal)RandomDouble();
+        }
+
+        /// <summary>
+        /// A random color as a hexadecimal text, as #1A2B3C.
+        /// </summary>
+        public static string GenerateRandomColorAsHexadecimalString()
+        {
+            return string.Format("#{0:X6}", RandomNumber(0, 0x1000000));
         }
 
         #endregion

@@ -108,6 +108,7 @@ namespace TestScenarios.FabLive
 						var numberOfFilterableProperties = 0;
 
 						var filterableProperties = new EntityTypePropertyCollection();
+						filterableProperties.AddRange(item.LayerEntityType.Properties.Where(q => q.ReferenceType == ReferenceType.EntityType));
 
 						// An explicit NumberOfLayerFilterableProperties skips the range logic. It
 						// must not exceed the number of reference properties on the chosen type,
@@ -119,8 +120,6 @@ namespace TestScenarios.FabLive
 							{
 								throw new Exception("'MinNumberOfLayerFilterableProperties' cannot be higher than 'MaxNumberOfLayerFilterableProperties'");
 							}
-
-							filterableProperties.AddRange(item.LayerEntityType.Properties.Where(q => q.ReferenceType == ReferenceType.EntityType));
 
 							// A minimum above the available count falls back to 0. Min and Max are
 							// not defaulted here, so both must be set or .Value throws.

@@ -1,12 +1,9 @@
 using Torvonix.Foundation.BusinessObjects;
-using Torvonix.Foundation.BusinessOrchestration.BOPManagement.InputObjects;
 using Torvonix.Foundation.BusinessOrchestration.FabLiveManagement.InputObjects;
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects;
 using Torvonix.Foundation.BusinessOrchestration.ImportExportManagement.InputObjects;
-using Torvonix.Foundation.BusinessOrchestration.Other;
 using Torvonix.Foundation.Common;
 using Torvonix.Foundation.Common.Base;
-using Torvonix.Foundation.Configuration;
 using System;
 using TestScenarios.Others;
 

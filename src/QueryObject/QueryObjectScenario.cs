@@ -1,10 +1,8 @@
 using System;
-using Action = Torvonix.Foundation.Common.DynamicExecutionEngine.Action;
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects;
 using Torvonix.Foundation.Common.Base;
 using Torvonix.Foundation.BusinessObjects;
 using Torvonix.Foundation.BusinessObjects.QueryObject;
-using Torvonix.Foundation.BusinessObjects.ObjectSetManagement;
 using Torvonix.Foundation.BusinessOrchestration.QueryManagement.InputObjects;
 using Torvonix.Foundation.Common;
 using Torvonix.Foundation.BusinessOrchestration;
@@ -167,7 +165,7 @@ namespace TestScenarios.QueryObject
                                     // Filters Rule rows on UniversalState equal to 4, combined
                                     // with any other filters by And.
                                     Name = "UniversalState",
-                                    Operator = FieldOperator.Equal,
+                                    Operator = FieldOperator.Equals,
                                     Value = 4,
                                     LogicalOperator = LogicalOperator.And
                                 }

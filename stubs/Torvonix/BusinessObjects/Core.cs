@@ -117,12 +117,21 @@ namespace Torvonix.Foundation.BusinessObjects
     }
 
     /// <summary>
-    /// Where an object stands: the path of folders down to it.
+    /// Where an object stands: the path of folders down to it, or a point.
     /// </summary>
     public class Location
     {
         /// <summary>Gets or sets the path.</summary>
         public string Path { get; set; }
+
+        /// <summary>Gets or sets the X coordinate of a point.</summary>
+        public decimal XCoordinate { get; set; }
+
+        /// <summary>Gets or sets the Y coordinate of a point.</summary>
+        public decimal YCoordinate { get; set; }
+
+        /// <summary>Gets or sets the Z coordinate of a point.</summary>
+        public decimal ZCoordinate { get; set; }
     }
 
     /// <summary>

@@ -65,6 +65,13 @@ namespace Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.Out
     /// <summary>The answer of UnterminateObject.</summary>
     public class UnterminateObjectOutput : ObjectOutput { }
 
+    /// <summary>The answer of TerminateObjects.</summary>
+    public class TerminateObjectsOutput
+    {
+        /// <summary>Gets or sets the objects.</summary>
+        public Collection<object> Objects { get; set; }
+    }
+
     /// <summary>The answer of LoadObjectRelations.</summary>
     public class LoadObjectRelationsOutput : ObjectOutput { }
 
@@ -144,6 +151,7 @@ namespace Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.Out
 namespace Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects
 {
     using System.Collections.ObjectModel;
+    using System.Linq;
     using Torvonix.Foundation.BusinessObjects;
     using Torvonix.Foundation.BusinessObjects.QueryObject;
     using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.OutputObjects;
@@ -294,6 +302,19 @@ namespace Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.Inp
         public TerminateObjectOutput TerminateObjectSync()
         {
             return new TerminateObjectOutput { Object = GenericServer.SetState((Entity)this.Object, UniversalState.Terminated) };
+        }
+    }
+
+    /// <summary>Terminates objects.</summary>
+    public class TerminateObjectsInput
+    {
+        /// <summary>Gets or sets the objects.</summary>
+        public Collection<object> Objects { get; set; }
+
+        /// <summary>Sends the call.</summary>
+        public TerminateObjectsOutput TerminateObjectsSync()
+        {
+            return new TerminateObjectsOutput { Objects = new Collection<object>(this.Objects.Select(o => (object)GenericServer.SetState((Entity)o, UniversalState.Terminated)).ToList()) };
         }
     }
 

@@ -24,7 +24,9 @@ namespace Torvonix.Foundation.Server
         /// </summary>
         internal static T Create<T>(T value) where T : CoreBase
         {
-            return Plain(Store.Insert(Store.Copy(value)));
+            T copy = Store.Copy(value);
+            FabLiveServer.InsertLayers(copy as FabLive3D);
+            return Plain(Store.Insert(copy));
         }
 
         /// <summary>

@@ -195,9 +195,7 @@ namespace TestScenarios.FabLive
 
 						item.AppearancePropertyBehaviors = new FabLive3DLayerAppearancePropertyBehaviorCollection();
 
-						// The loop runs while k <= count, so it adds count + 1 behaviors; a drawn
-						// 2 yields 3.
-						for (int k = 0; k <= numberOfAppearancePropertyBehaviors; k++)
+						for (int k = 0; k < numberOfAppearancePropertyBehaviors; k++)
 						{							
 							item.AppearancePropertyBehaviors.Add(new FabLive3DLayerAppearancePropertyBehavior
 							{
@@ -233,8 +231,7 @@ namespace TestScenarios.FabLive
 
 						item.ObjectRepresentations = new FabLive3DObjectRepresentationCollection();
 
-						// This also uses <=, so count + 1 representations are created.
-						for (int k = 0; k <= numberOfObjectRepresentations; k++)
+						for (int k = 0; k < numberOfObjectRepresentations; k++)
 						{
 							item.ObjectRepresentations.Add(new FabLive3DObjectRepresentation
 							{
@@ -254,8 +251,6 @@ namespace TestScenarios.FabLive
 							});
 						}
 						
-						// Always true once the loop above has run, because it adds at least one
-						// item.
 						if (item.ObjectRepresentations != null && item.ObjectRepresentations.Any())
 						{
 							var faces = new System.Collections.Generic.List<System.Decimal>();

@@ -45,8 +45,8 @@ namespace TestScenarios.Tests
                 Assert.AreEqual("Folder", layer.LayerEntityType.Name);
                 StringAssert.Matches(layer.DesignTimeColor, new System.Text.RegularExpressions.Regex("^#[0-9A-F]{6}$"));
                 Assert.AreEqual("ParentFolder", layer.LayerFilterableProperties.Single().EntityTypeProperty.Name);
-                Assert.AreEqual(3, layer.AppearancePropertyBehaviors.Count);
-                Assert.AreEqual(2, layer.ObjectRepresentations.Count);
+                Assert.AreEqual(2, layer.AppearancePropertyBehaviors.Count);
+                Assert.AreEqual(1, layer.ObjectRepresentations.Count);
                 Assert.IsTrue(layer.ObjectRepresentations.All(r => r.Entity is EntityType && r.Mesh.Vertices.Count == 20 && r.Mesh.Faces.All(f => f >= 0 && f < 1)));
             }
 
@@ -75,8 +75,8 @@ namespace TestScenarios.Tests
             foreach (FabLive3DLayer layer in scenario.Entity.FabLive3DLayers)
             {
                 Assert.AreEqual(1, layer.LayerFilterableProperties.Count);
-                Assert.IsTrue(layer.AppearancePropertyBehaviors.Count >= 3 && layer.AppearancePropertyBehaviors.Count <= 4);
-                Assert.IsTrue(layer.ObjectRepresentations.Count >= 3 && layer.ObjectRepresentations.Count <= 21);
+                Assert.IsTrue(layer.AppearancePropertyBehaviors.Count >= 2 && layer.AppearancePropertyBehaviors.Count <= 3);
+                Assert.IsTrue(layer.ObjectRepresentations.Count >= 2 && layer.ObjectRepresentations.Count <= 20);
             }
 
             scenario.TearDown();

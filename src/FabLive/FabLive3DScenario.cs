@@ -108,6 +108,7 @@ namespace TestScenarios.FabLive
 						var numberOfFilterableProperties = 0;
 
 						var filterableProperties = new EntityTypePropertyCollection();
+						filterableProperties.AddRange(item.LayerEntityType.Properties.Where(q => q.ReferenceType == ReferenceType.EntityType));
 
 						// An explicit NumberOfLayerFilterableProperties skips the range logic. It
 						// must not exceed the number of reference properties on the chosen type,
@@ -119,8 +120,6 @@ namespace TestScenarios.FabLive
 							{
 								throw new Exception("'MinNumberOfLayerFilterableProperties' cannot be higher than 'MaxNumberOfLayerFilterableProperties'");
 							}
-
-							filterableProperties.AddRange(item.LayerEntityType.Properties.Where(q => q.ReferenceType == ReferenceType.EntityType));
 
 							// A minimum above the available count falls back to 0. Min and Max are
 							// not defaulted here, so both must be set or .Value throws.
@@ -196,9 +195,7 @@ namespace TestScenarios.FabLive
 
 						item.AppearancePropertyBehaviors = new FabLive3DLayerAppearancePropertyBehaviorCollection();
 
-						// The loop runs while k <= count, so it adds count + 1 behaviors; a drawn
-						// 2 yields 3.
-						for (int k = 0; k <= numberOfAppearancePropertyBehaviors; k++)
+						for (int k = 0; k < numberOfAppearancePropertyBehaviors; k++)
 						{							
 							item.AppearancePropertyBehaviors.Add(new FabLive3DLayerAppearancePropertyBehavior
 							{
@@ -234,8 +231,7 @@ namespace TestScenarios.FabLive
 
 						item.ObjectRepresentations = new FabLive3DObjectRepresentationCollection();
 
-						// This also uses <=, so count + 1 representations are created.
-						for (int k = 0; k <= numberOfObjectRepresentations; k++)
+						for (int k = 0; k < numberOfObjectRepresentations; k++)
 						{
 							item.ObjectRepresentations.Add(new FabLive3DObjectRepresentation
 							{
@@ -255,8 +251,6 @@ namespace TestScenarios.FabLive
 							});
 						}
 						
-						// Always true once the loop above has run, because it adds at least one
-						// item.
 						if (item.ObjectRepresentations != null && item.ObjectRepresentations.Any())
 						{
 							var faces = new System.Collections.Generic.List<System.Decimal>();

@@ -90,6 +90,22 @@ namespace TestScenarios
             return new GetObjectByNameInput { Type = new ScalarType(), Name = name }.GetObjectByNameSync().Instance as ScalarType;
         }
 
+        /// <summary>
+        /// Gets the current account as DOMAIN\user.
+        /// </summary>
+        public static string DomainUserName
+        {
+            get { return Environment.UserDomainName + "\\" + Environment.UserName; }
+        }
+
+        /// <summary>
+        /// Gets the current date and time in UTC.
+        /// </summary>
+        public static DateTime CurrentUTCDateTime
+        {
+            get { return DateTime.UtcNow; }
+        }
+
         #endregion
 
         #region Conversions
@@ -149,7 +165,7 @@ namespace TestScenarios
             List<string> paragraphs = new List<string>();
             for (int i = 0; i < numberOfParagraphs; i++)
             {
-                int numberOfSentences = RandomInt(3, 7);
+                int numberOfSentences = RandomNumber(3, 7);
                 paragraphs.Add(string.Join(" ", Enumerable.Range(0, numberOfSentences).Select(s => Sentence(grammarType))));
             }
 
@@ -168,7 +184,7 @@ namespace TestScenarios
         private static string Sentence(GrammarType grammarType)
         {
             string[] list = words[grammarType];
-            return Sentence(Enumerable.Range(0, RandomInt(4, 13)).Select(i => list[RandomInt(0, list.Length)]));
+            return Sentence(Enumerable.Range(0, RandomNumber(4, 13)).Select(i => list[RandomNumber(0, list.Length)]));
         }
 
         /// <summary>
@@ -181,14 +197,86 @@ namespace TestScenarios
         }
 
         /// <summary>
+        /// Sentences of random Lorem Ipsum words, cut to a length.
+        /// </summary>
+        /// <param name="numberOfSentences">The number of sentences</param>
+        /// <param name="maxLength">The length that the text does not pass, as the size of a column</param>
+        /// <returns>The text</returns>
+        public static string LorumIpsumSentenceGenerator(int numberOfSentences, int maxLength)
+        {
+            string text = string.Join(" ", Enumerable.Range(0, numberOfSentences).Select(s => Sentence(GrammarType.LoremIpsum)));
+            return text.Length > maxLength ? text.Substring(0, maxLength).TrimEnd() : text;
+        }
+
+        /// <summary>
         /// A random integer from min up to, not including, max.
         /// </summary>
-        private static int RandomInt(int min, int max)
+        /// <param name="min">The smallest value</param>
+        /// <param name="max">The value above the largest</param>
+        /// <returns>The integer</returns>
+        public static int RandomNumber(int min, int max)
         {
             lock (random)
             {
                 return random.Next(min, max);
             }
+        }
+
+        /// <summary>
+        /// A random 64-bit integer from min up to, not including, max.
+        /// </summary>
+        /// <param name="min">The smallest value</param>
+        /// <param name="max">The value above the largest</param>
+        /// <returns>The integer</returns>
+        public static long RamdomInt64(long min, long max)
+        {
+            return (long)((ulong)min + (BitConverter.ToUInt64(RandomByteArray(8), 0) % (ulong)(max - min)));
+        }
+
+        /// <summary>
+        /// A random true or false.
+        /// </summary>
+        /// <returns>The value</returns>
+        public static bool DecisionMaker()
+        {
+            return RandomNumber(0, 2) == 1;
+        }
+
+        /// <summary>
+        /// Random bytes.
+        /// </summary>
+        /// <param name="size">The number of bytes</param>
+        /// <returns>The bytes</returns>
+        public static byte[] RandomByteArray(int size)
+        {
+            byte[] bytes = new byte[size];
+            lock (random)
+            {
+                random.NextBytes(bytes);
+            }
+
+            return bytes;
+        }
+
+        /// <summary>
+        /// A random number from 0 up to, not including, 1.
+        /// </summary>
+        /// <returns>The number</returns>
+        public static double RandomDouble()
+        {
+            lock (random)
+            {
+                return random.NextDouble();
+            }
+        }
+
+        /// <summary>
+        /// A random decimal from 0 up to, not including, 1.
+        /// </summary>
+        /// <returns>The number</returns>
+        public static decimal RandomDecimal()
+        {
+            return (decimal)RandomDouble();
         }
 
         #endregion

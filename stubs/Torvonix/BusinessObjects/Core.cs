@@ -176,7 +176,7 @@ namespace Torvonix.Foundation.Common
 
 namespace Torvonix.Foundation.BusinessObjects.QueryObject
 {
-    using System.Collections.ObjectModel;
+    using System.Collections.Generic;
     using Torvonix.Foundation.Common;
 
     /// <summary>
@@ -200,7 +200,7 @@ namespace Torvonix.Foundation.BusinessObjects.QueryObject
     /// <summary>
     /// A collection of filters.
     /// </summary>
-    public class FilterCollection : Collection<Filter>
+    public class FilterCollection : List<Filter>
     {
     }
 }

@@ -415,10 +415,17 @@ namespace Torvonix.Foundation.Server
         }
 
         /// <summary>
-        /// The value of a field: a property, the object's own Id as <c>&lt;Type&gt;Id</c>, or the Id of a referred object as <c>&lt;Property&gt;Id</c>.
+        /// The value of a field: a property, the object's own Id as <c>&lt;Type&gt;Id</c>, or the Id of a referred object as <c>&lt;Property&gt;Id</c>;
+        /// of a table row, the value of its column.
         /// </summary>
         internal static object FieldValue(object value, string name)
         {
+            DataRow row = value as DataRow;
+            if (row != null)
+            {
+                return row.Table.Columns.Contains(name) && row[name] != DBNull.Value ? row[name] : null;
+            }
+
             PropertyInfo property = value.GetType().GetProperty(name);
             if (property != null)
             {

@@ -115,14 +115,20 @@ namespace TestScenarios
         }
 
         /// <summary>
-        /// The current account as DOMAIN\user.
+        /// Gets the current account as DOMAIN\user.
         /// </summary>
-        public static string DomainUserName { get { return Environment.UserDomainName + "\\" + Environment.UserName; } }
+        public static string DomainUserName
+        {
+            get { return Environment.UserDomainName + "\\" + Environment.UserName; }
+        }
 
         /// <summary>
-        /// The current date and time in UTC.
+        /// Gets the current date and time in UTC.
         /// </summary>
-        public static DateTime CurrentUTCDateTime { get { return DateTime.UtcNow; } }
+        public static DateTime CurrentUTCDateTime
+        {
+            get { return DateTime.UtcNow; }
+        }
 
         #endregion
 
@@ -257,8 +263,23 @@ namespace TestScenarios
         }
 
         /// <summary>
+        /// Sentences of random Lorem Ipsum words, cut to a length.
+        /// </summary>
+        /// <param name="numberOfSentences">The number of sentences</param>
+        /// <param name="maxLength">The length that the text does not pass, as the size of a column</param>
+        /// <returns>The text</returns>
+        public static string LorumIpsumSentenceGenerator(int numberOfSentences, int maxLength)
+        {
+            string text = string.Join(" ", Enumerable.Range(0, numberOfSentences).Select(s => Sentence(GrammarType.LoremIpsum)));
+            return text.Length > maxLength ? text.Substring(0, maxLength).TrimEnd() : text;
+        }
+
+        /// <summary>
         /// A random integer from min up to, not including, max.
         /// </summary>
+        /// <param name="min">The smallest value</param>
+        /// <param name="max">The value above the largest</param>
+        /// <returns>The integer</returns>
         public static int RandomNumber(int min, int max)
         {
             lock (random)
@@ -268,8 +289,45 @@ namespace TestScenarios
         }
 
         /// <summary>
-        /// A random double from 0 up to, not including, 1.
+        /// A random 64-bit integer from min up to, not including, max.
         /// </summary>
+        /// <param name="min">The smallest value</param>
+        /// <param name="max">The value above the largest</param>
+        /// <returns>The integer</returns>
+        public static long RamdomInt64(long min, long max)
+        {
+            return (long)((ulong)min + (BitConverter.ToUInt64(RandomByteArray(8), 0) % (ulong)(max - min)));
+        }
+
+        /// <summary>
+        /// A random true or false.
+        /// </summary>
+        /// <returns>The value</returns>
+        public static bool DecisionMaker()
+        {
+            return RandomNumber(0, 2) == 1;
+        }
+
+        /// <summary>
+        /// Random bytes.
+        /// </summary>
+        /// <param name="size">The number of bytes</param>
+        /// <returns>The bytes</returns>
+        public static byte[] RandomByteArray(int size)
+        {
+            byte[] bytes = new byte[size];
+            lock (random)
+            {
+                random.NextBytes(bytes);
+            }
+
+            return bytes;
+        }
+
+        /// <summary>
+        /// A random number from 0 up to, not including, 1.
+        /// </summary>
+        /// <returns>The number</returns>
         public static double RandomDouble()
         {
             lock (random)
@@ -281,6 +339,7 @@ namespace TestScenarios
         /// <summary>
         /// A random decimal from 0 up to, not including, 1.
         /// </summary>
+        /// <returns>The number</returns>
         public static decimal RandomDecimal()
         {
             return (decimal)RandomDouble();

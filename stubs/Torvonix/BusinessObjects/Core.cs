@@ -185,7 +185,7 @@ namespace Torvonix.Foundation.Common
 
 namespace Torvonix.Foundation.BusinessObjects.QueryObject
 {
-    using System.Collections.ObjectModel;
+    using System.Collections.Generic;
     using Torvonix.Foundation.Common;
 
     /// <summary>
@@ -209,7 +209,7 @@ namespace Torvonix.Foundation.BusinessObjects.QueryObject
     /// <summary>
     /// A collection of filters.
     /// </summary>
-    public class FilterCollection : Collection<Filter>
+    public class FilterCollection : List<Filter>
     {
     }
 }

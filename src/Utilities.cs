@@ -90,6 +90,16 @@ namespace TestScenarios
             return new GetObjectByNameInput { Type = new ScalarType(), Name = name }.GetObjectByNameSync().Instance as ScalarType;
         }
 
+        /// <summary>
+        /// The code of a DEE action, read from its file.
+        /// </summary>
+        /// <param name="path">Path of the file, relative to the working folder, with backslashes as separators</param>
+        /// <returns>The action code</returns>
+        public static string GetDeeRuleCode(string path)
+        {
+            return File.ReadAllText(path.Replace('\\', Path.DirectorySeparatorChar));
+        }
+
         #endregion
 
         #region Conversions
@@ -104,6 +114,17 @@ namespace TestScenarios
         {
             JsonSerializerSettings settings = new JsonSerializerSettings { PreserveReferencesHandling = PreserveReferencesHandling.Objects };
             return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(value, settings), settings);
+        }
+
+        /// <summary>
+        /// A copy of an object, made by serializing it and reading it back as its type.
+        /// </summary>
+        /// <typeparam name="T">The type of the object</typeparam>
+        /// <param name="value">The object to copy</param>
+        /// <returns>The copy</returns>
+        public static T SerializeTo<T>(T value)
+        {
+            return SerializeTo<T>((object)value);
         }
 
         /// <summary>

@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
 using Torvonix.Foundation.BusinessObjects;
-using Torvonix.Foundation.BusinessObjects.QueryObjects;
 using Torvonix.Foundation.BusinessOrchestration.ChangeSetManagement.InputObjects;
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects;
 using Torvonix.Foundation.BusinessOrchestration.SecurityManagement.InputObjects;
 using Torvonix.Foundation.Common.Base;
-using Torvonix.Foundation.Common.Exceptions;
 using Torvonix.Foundation.Security;
 using TestScenarios.Others;
 

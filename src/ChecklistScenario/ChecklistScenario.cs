@@ -1,5 +1,4 @@
 using Torvonix.Foundation.BusinessObjects;
-using Torvonix.Foundation.BusinessObjects.QueryObjects;
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects;
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.OutputObjects;
 using Torvonix.Foundation.Common.Base;

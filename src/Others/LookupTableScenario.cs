@@ -239,7 +239,7 @@ namespace TestScenarios.Others
         /// <param name="lookupTableName">Name of the lookup table.</param>
         /// <param name="lookupTableValues">The lookup table values.</param>
         /// <returns></returns>
-        public static LookupTable AddLookupTableValues(string lookupTableName, string[] lookupTableValues)
+        public static LookupTable AddLookupTableValues(string lookupTableName, params string[] lookupTableValues)
         {
             GetObjectByNameInput getInput = new GetObjectByNameInput() { Name = lookupTableName, Type = new LookupTable() };
             GetObjectByNameOutput getOutput = getInput.GetObjectByNameSync();

@@ -213,7 +213,7 @@ namespace Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.Inp
         /// <summary>Sends the call.</summary>
         public GetObjectByNameOutput GetObjectByNameSync()
         {
-            return new GetObjectByNameOutput { Instance = GenericServer.GetByName(this.Type, this.Name) };
+            return new GetObjectByNameOutput { Instance = this.Version > 0 ? ChangeSetServer.GetVersion(this.Type, this.Name, this.Version) : GenericServer.GetByName(this.Type, this.Name) };
         }
     }
 

@@ -20,11 +20,12 @@ namespace Torvonix.Foundation.Server
     internal static class GenericServer
     {
         /// <summary>
-        /// Creates an object.
+        /// Creates an object; a versioned one as the next version of its name.
         /// </summary>
         internal static T Create<T>(T value) where T : CoreBase
         {
-            return Plain(Store.Insert(Store.Copy(value)));
+            EntityVersion version = value as EntityVersion;
+            return version != null ? (T)(object)ChangeSetServer.CreateVersion(version, false, null) : Plain(Store.Insert(Store.Copy(value)));
         }
 
         /// <summary>

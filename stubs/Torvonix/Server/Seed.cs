@@ -32,7 +32,7 @@ namespace Torvonix.Foundation.Server
         /// <summary>
         /// The business-object classes whose entity types the library looks up by name.
         /// </summary>
-        private static readonly Type[] EntityTypes = { typeof(Site) };
+        private static readonly Type[] EntityTypes = { typeof(Site), typeof(ChangeSet), typeof(Checklist), typeof(Rule) };
 
         /// <summary>
         /// The lookup tables that the scenarios fill.

@@ -80,16 +80,16 @@ namespace Torvonix.Foundation.Server
 
         /// <summary>
         /// Stores a new object under a new Id, as Active unless another state is given, and returns a copy of what is stored.
-        /// A second live object of the type under a name that is taken is refused.
+        /// A second live object of the type under a name that is taken is refused, unless the name need not be unique (a version).
         /// </summary>
-        internal static T Insert<T>(T value, UniversalState state = UniversalState.Active) where T : CoreBase
+        internal static T Insert<T>(T value, UniversalState state = UniversalState.Active, bool uniqueName = true) where T : CoreBase
         {
             lock (Gate)
             {
                 Entity entity = value as Entity;
                 if (entity != null)
                 {
-                    Entity taken = string.IsNullOrEmpty(entity.Name) ? null : FindByName(value.GetType(), entity.Name);
+                    Entity taken = !uniqueName || string.IsNullOrEmpty(entity.Name) ? null : FindByName(value.GetType(), entity.Name);
                     if (taken != null && taken.UniversalState != UniversalState.Terminated)
                     {
                         throw Fault("10001", string.Format("{0} with name {1} already exists", value.GetType().Name, entity.Name));
@@ -188,12 +188,12 @@ namespace Torvonix.Foundation.Server
         }
 
         /// <summary>
-        /// The last live object of a type under a name, else the last one under it, or null.
+        /// The last effective object of a type under a name (the current version), else the last live one, else the last one under it, or null.
         /// </summary>
         internal static Entity FindByName(Type type, string name)
         {
             List<Entity> named = All(type).Cast<Entity>().Where(e => e.Name == name).ToList();
-            return named.LastOrDefault(e => e.UniversalState != UniversalState.Terminated) ?? named.LastOrDefault();
+            return named.LastOrDefault(e => e.UniversalState == UniversalState.Effective) ?? named.LastOrDefault(e => e.UniversalState != UniversalState.Terminated) ?? named.LastOrDefault();
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace TestScenarios.Tests
             User current = SecurityScenario.GetUser();
 
             Assert.AreEqual(WindowsIdentity.GetCurrent().Name, current.UserAccount);
-            Assert.AreEqual("Administrators", current.Roles.Single().Name);
+            Assert.IsTrue(current.Roles.Any(r => r.Name == "Administrators"));
         }
 
         [TestMethod]

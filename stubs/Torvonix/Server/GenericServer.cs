@@ -20,10 +20,16 @@ namespace Torvonix.Foundation.Server
     internal static class GenericServer
     {
         /// <summary>
-        /// Creates an object.
+        /// Creates an object; a versioned one as the next version of its name.
         /// </summary>
         internal static T Create<T>(T value) where T : CoreBase
         {
+            EntityVersion version = value as EntityVersion;
+            if (version != null)
+            {
+                return (T)(object)ChangeSetServer.CreateVersion(version, false, null);
+            }
+
             T copy = Store.Copy(value);
             FabLiveServer.InsertLayers(copy as FabLive3D);
             return Plain(Store.Insert(copy));

@@ -4,6 +4,7 @@ using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputOb
 using Torvonix.Foundation.BusinessOrchestration.ImportExportManagement.InputObjects;
 using Torvonix.Foundation.Common;
 using Torvonix.Foundation.Common.Base;
+using Torvonix.Foundation.Configuration;
 using System;
 using TestScenarios.Others;
 

@@ -1,4 +1,5 @@
 using System;
+using Action = Torvonix.Foundation.Common.DynamicExecutionEngine.Action;
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects;
 using Torvonix.Foundation.Common.Base;
 using Torvonix.Foundation.BusinessObjects;

@@ -34,6 +34,9 @@ namespace Torvonix.Foundation.BusinessObjects
         /// <summary>Gets or sets whether operations take attributes.</summary>
         public bool AllowOperationAttributes { get; set; }
 
+        /// <summary>Gets or sets whether its objects can be automated through Connect IoT.</summary>
+        public bool ConnectIoTEnabled { get; set; }
+
         /// <summary>Gets or sets the source entity type of a relation type.</summary>
         public long SourceRelationEntityTypeId { get; set; }
 

@@ -19,6 +19,9 @@ namespace Torvonix.Foundation.BusinessOrchestration.EntityTypeManagement.OutputO
     /// <summary>The answer of TerminateEntityType.</summary>
     public class TerminateEntityTypeOutput : EntityTypeOutput { }
 
+    /// <summary>The answer of FullUpdateEntityType.</summary>
+    public class FullUpdateEntityTypeOutput : EntityTypeOutput { }
+
     /// <summary>The answer of RemoveEntityType.</summary>
     public class RemoveEntityTypeOutput { }
 
@@ -94,6 +97,16 @@ namespace Torvonix.Foundation.BusinessOrchestration.EntityTypeManagement.InputOb
         public TerminateEntityTypeOutput TerminateEntityTypeSync()
         {
             return new TerminateEntityTypeOutput { EntityType = EntityTypeServer.Change(this.EntityType, e => e.UniversalState = UniversalState.Terminated) };
+        }
+    }
+
+    /// <summary>Replaces an entity type's own settings.</summary>
+    public class FullUpdateEntityTypeInput : EntityTypeInput
+    {
+        /// <summary>Sends the call.</summary>
+        public FullUpdateEntityTypeOutput FullUpdateEntityTypeSync()
+        {
+            return new FullUpdateEntityTypeOutput { EntityType = EntityTypeServer.Get(GenericServer.Update(this.EntityType)) };
         }
     }
 

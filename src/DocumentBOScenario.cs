@@ -137,6 +137,12 @@ namespace TestScenarios
             // GetDocumentContent.
             Entity = output.Document;
             Thread.Sleep(500);
+
+            // As in the base scenario, the created version is then activated or made effective.
+            if (this.MakeEffective)
+                this.SetEffective();
+            else if (this.Activate)
+                this.SetActive();
         }
 
         /// <inheritdoc />

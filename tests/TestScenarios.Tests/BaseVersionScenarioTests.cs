@@ -25,7 +25,7 @@ namespace TestScenarios.Tests
             return GenericGetsScenario.GetObjectById<ChangeSet>(checklist.ChangeSet.Id);
         }
 
-        private static ChangeSet ChangeSetNotEffectiveOnApproval()
+        internal static ChangeSet ChangeSetNotEffectiveOnApproval()
         {
             ChangeSetBOScenario changeSet = new ChangeSetBOScenario();
             changeSet.ChangeSet.MakeEffectiveOnApproval = false;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -192,6 +193,32 @@ namespace TestScenarios
             dataSet.WriteXmlSchema(schema);
             dataSet.WriteXml(data);
             return new NgpDataSet { XMLSchema = schema.ToString(), DataXML = data.ToString() };
+        }
+
+        /// <summary>
+        /// A message zipped as an integration message carries it: an entry named by its data type holding its body, and an entry
+        /// <c>Context</c> holding its context.
+        /// </summary>
+        /// <param name="dataType">The data type of the message, as IDOC</param>
+        /// <param name="body">The body of the message</param>
+        /// <param name="messageContext">The context of the message</param>
+        /// <returns>The zip archive, read from its start</returns>
+        public static MemoryStream ZipToStream(string dataType, string body, string messageContext)
+        {
+            MemoryStream stream = new MemoryStream();
+            using (ZipArchive archive = new ZipArchive(stream, ZipArchiveMode.Create, true))
+            {
+                foreach (KeyValuePair<string, string> entry in new Dictionary<string, string> { { dataType, body }, { "Context", messageContext } })
+                {
+                    using (StreamWriter writer = new StreamWriter(archive.CreateEntry(entry.Key).Open()))
+                    {
+                        writer.Write(entry.Value);
+                    }
+                }
+            }
+
+            stream.Position = 0;
+            return stream;
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace TestScenarios.Integration.CustomIDoc
         /// </summary>
         public HRMD_A09CustomIdoc(HRMD_A09DataForIdoc options = null)
         {
-            this.InternalConstructor(options, IDocSchemas.HRMD_A09, IDocTemplates.HRMD_A09);
+            this.InternalConstructor(options ?? new HRMD_A09DataForIdoc(), IDocSchemas.HRMD_A09, IDocTemplates.HRMD_A09);
 
             if (options != null)
             {

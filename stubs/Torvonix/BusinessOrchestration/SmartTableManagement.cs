@@ -19,6 +19,9 @@ namespace Torvonix.Foundation.BusinessOrchestration.TableManagement.OutputObject
     /// <summary>The answer of GetSmartTableByIdWithFilter.</summary>
     public class GetSmartTableByIdWithFilterOutput : SmartTableOutput { }
 
+    /// <summary>The answer of LoadSmartTableData.</summary>
+    public class LoadSmartTableDataOutput : SmartTableOutput { }
+
     /// <summary>The answer of GenerateSmartTableSchema.</summary>
     public class GenerateSmartTableSchemaOutput : SmartTableOutput { }
 
@@ -82,6 +85,19 @@ namespace Torvonix.Foundation.BusinessOrchestration.TableManagement.InputObjects
         public GetSmartTableByIdWithFilterOutput GetSmartTableByIdWithFilterSync()
         {
             return new GetSmartTableByIdWithFilterOutput { SmartTable = TableServer.GetByIdWithFilter(new SmartTable(), this.SmartTableId, this.Filters) };
+        }
+    }
+
+    /// <summary>Loads a smart table with its rows.</summary>
+    public class LoadSmartTableDataInput
+    {
+        /// <summary>Gets or sets the smart table.</summary>
+        public SmartTable SmartTable { get; set; }
+
+        /// <summary>Sends the call.</summary>
+        public LoadSmartTableDataOutput LoadSmartTableDataSync()
+        {
+            return new LoadSmartTableDataOutput { SmartTable = TableServer.LoadData(this.SmartTable, null) };
         }
     }
 

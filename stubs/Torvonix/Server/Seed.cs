@@ -5,6 +5,7 @@ namespace Torvonix.Foundation.Server
     using System.Linq;
     using System.Reflection;
     using Torvonix.Foundation.BusinessObjects;
+    using Torvonix.Foundation.BusinessObjects.SmartTables;
     using Torvonix.Foundation.Security;
 
     /// <summary>
@@ -62,6 +63,26 @@ namespace Torvonix.Foundation.Server
             {
                 EntityTypeServer.Create(EntityTypeOf(type));
             }
+
+            IntegrationHandlerResolution();
+        }
+
+        /// <summary>
+        /// The smart table IntegrationHandlerResolution, with its schema and no rows: the routes of integration entries, one for each
+        /// source system, target system and message type (none for every type), each with its handler, its actions and whether it is enabled.
+        /// </summary>
+        private static void IntegrationHandlerResolution()
+        {
+            string[] names = { "FromSystem", "ToSystem", "HandlerType", "ActionName", "ErrorHandlingActionName", "MessageType", "IsEnabled" };
+            string[] keys = { "FromSystem", "ToSystem", "MessageType" };
+            SmartTablePropertiesCollection properties = new SmartTablePropertiesCollection();
+            for (int i = 0; i < names.Length; i++)
+            {
+                ScalarType scalarType = (ScalarType)Store.GetByName(typeof(ScalarType), names[i] == "IsEnabled" ? "Bit" : "VarChar");
+                properties.Add(new SmartTableProperty { Name = names[i], Description = names[i], Position = i + 1, IsKey = keys.Contains(names[i]), ScalarType = scalarType, Size = 255 });
+            }
+
+            TableServer.GenerateSchema(TableServer.Create(new SmartTable { Name = "IntegrationHandlerResolution", Description = "IntegrationHandlerResolution", SmartTableProperties = properties }));
         }
 
         /// <summary>

@@ -221,7 +221,7 @@ namespace Torvonix.Foundation.Server
         /// <summary>
         /// The first table of a data set as it crosses the wire.
         /// </summary>
-        private static DataTable Rows(NgpDataSet data)
+        internal static DataTable Rows(NgpDataSet data)
         {
             DataSet dataSet = new DataSet();
             dataSet.ReadXmlSchema(new StringReader(data.XMLSchema));

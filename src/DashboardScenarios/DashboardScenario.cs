@@ -1,12 +1,8 @@
 using Torvonix.Foundation.BusinessOrchestration.DashboardManagement.InputObjects;
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects;
-using Torvonix.Foundation.BusinessOrchestration.ListManagement.InputObjects;
-using Torvonix.Foundation.BusinessOrchestration.RoleManagement.InputObjects;
 using Torvonix.Foundation.Common;
 using Torvonix.Foundation.Common.Base;
-using Torvonix.Foundation.Common.Exceptions;
 using Torvonix.Foundation.Configuration;
-using Torvonix.Foundation.ErrorHandling;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using System;
 using System.Collections.Generic;
@@ -17,8 +13,6 @@ using System.Threading;
 using Torvonix.Foundation.BusinessOrchestration.EntityTypeManagement.InputObjects;
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.OutputObjects;
 using Torvonix.Foundation.BusinessOrchestration.EntityTypeManagement.OutputObjects;
-using Torvonix.Foundation.BusinessOrchestration.ServiceManagement.InputObjects;
-using Torvonix.Foundation.BusinessOrchestration.ServiceManagement;
 using RuleBOScenario = TestScenarios.RuleScenario;
 using ChangeSetBOScenario = TestScenarios.ChangeSetScenario;
 

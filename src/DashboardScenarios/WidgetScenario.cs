@@ -3,13 +3,14 @@ using Torvonix.Foundation.BusinessOrchestration.DashboardManagement.InputObjects
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects;
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.OutputObjects;
 using Torvonix.Foundation.Common.Base;
-using Torvonix.Foundation.Common.Exceptions;
 using System;
 using System.Linq;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace TestScenarios.DashboardScenarios
 {
+    using Folder = Torvonix.Foundation.BusinessObjects.Folder;
+
     /// <summary>
     /// Wraps one test widget: builds it in the constructor, creates it on the server in Setup and
     /// removes it and its non-default folder in TearDown.

@@ -26,6 +26,13 @@ namespace Torvonix.Foundation.Common.Base
         /// <summary>Gets or sets the Id.</summary>
         public long Id { get; set; }
     }
+
+    /// <summary>
+    /// A business object of the platform.
+    /// </summary>
+    public abstract class EntityBase : CoreBase
+    {
+    }
 }
 
 namespace Torvonix.Foundation.BusinessObjects
@@ -38,7 +45,7 @@ namespace Torvonix.Foundation.BusinessObjects
     /// <summary>
     /// A named object of the platform with a life-cycle state.
     /// </summary>
-    public abstract class Entity : CoreBase
+    public abstract class Entity : EntityBase
     {
         /// <summary>Gets or sets the name.</summary>
         public string Name { get; set; }

@@ -141,4 +141,11 @@ namespace Torvonix.Foundation.BusinessObjects
         /// <summary>Gets or sets the full name of the .NET type.</summary>
         public string NativeType { get; set; }
     }
+
+    /// <summary>
+    /// A collection of scalar types.
+    /// </summary>
+    public class ScalarTypeCollection : List<ScalarType>
+    {
+    }
 }

@@ -45,6 +45,13 @@ namespace Torvonix.Foundation.BusinessOrchestration.EntityTypeManagement.OutputO
 
     /// <summary>The answer of TerminateOperation.</summary>
     public class TerminateOperationOutput { }
+
+    /// <summary>The answer of GetAllScalarTypes.</summary>
+    public class GetAllScalarTypesOutput
+    {
+        /// <summary>Gets or sets the scalar types.</summary>
+        public ScalarTypeCollection ScalarTypes { get; set; }
+    }
 }
 
 namespace Torvonix.Foundation.BusinessOrchestration.EntityTypeManagement.InputObjects
@@ -201,6 +208,18 @@ namespace Torvonix.Foundation.BusinessOrchestration.EntityTypeManagement.InputOb
         {
             EntityTypeServer.TerminateOperation(this.Operation);
             return new TerminateOperationOutput();
+        }
+    }
+
+    /// <summary>Gets all scalar types.</summary>
+    public class GetAllScalarTypesInput
+    {
+        /// <summary>Sends the call.</summary>
+        public GetAllScalarTypesOutput GetAllScalarTypesSync()
+        {
+            ScalarTypeCollection scalarTypes = new ScalarTypeCollection();
+            scalarTypes.AddRange(Store.All<ScalarType>());
+            return new GetAllScalarTypesOutput { ScalarTypes = scalarTypes };
         }
     }
 }

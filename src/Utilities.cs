@@ -318,7 +318,7 @@ namespace TestScenarios
         /// <returns>The text</returns>
         public static string LorumIpsumSentenceGenerator(int numberOfSentences, int maxLength)
         {
-            string text = string.Join(" ", Enumerable.Range(0, numberOfSentences).Select(s => Sentence(GrammarType.LoremIpsum)));
+            string text = LorumIpsumSentenceGenerator(numberOfSentences, GrammarType.LoremIpsum);
             return text.Length > maxLength ? text.Substring(0, maxLength).TrimEnd() : text;
         }
 

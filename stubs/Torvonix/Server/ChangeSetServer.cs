@@ -33,7 +33,7 @@ namespace Torvonix.Foundation.Server
             lock (Store.Gate)
             {
                 T version = Store.Copy(value);
-                List<EntityVersion> versions = Versions(version);
+                List<EntityVersion> versions = Versions(version.GetType(), version.Name);
                 if (newDefinition && versions.Any(v => v.UniversalState != UniversalState.Terminated))
                 {
                     throw Store.Fault("10001", string.Format("{0} with name {1} already exists", version.GetType().Name, version.Name));
@@ -59,7 +59,7 @@ namespace Torvonix.Foundation.Server
         /// </summary>
         internal static object GetVersion(object type, string name, int version)
         {
-            EntityVersion found = Store.All(type.GetType()).OfType<EntityVersion>().FirstOrDefault(v => v.Name == name && v.Version == version);
+            EntityVersion found = Versions(type.GetType(), name).FirstOrDefault(v => v.Version == version);
             if (found == null)
             {
                 throw Store.NotFound(type.GetType().Name, string.Format("{0} version {1}", name, version));
@@ -75,7 +75,7 @@ namespace Torvonix.Foundation.Server
         {
             lock (Store.Gate)
             {
-                foreach (EntityVersion version in Versions((EntityVersion)Store.Get(value.GetType(), value.Id)))
+                foreach (EntityVersion version in Versions(value.GetType(), ((EntityVersion)Store.Get(value.GetType(), value.Id)).Name))
                 {
                     GenericServer.SetState(version, UniversalState.Terminated);
                 }
@@ -184,11 +184,11 @@ namespace Torvonix.Foundation.Server
         }
 
         /// <summary>
-        /// The stored versions of the object's type under its name.
+        /// The stored versions of a type under a name.
         /// </summary>
-        private static List<EntityVersion> Versions(EntityVersion value)
+        private static List<EntityVersion> Versions(Type type, string name)
         {
-            return Store.All(value.GetType()).Cast<EntityVersion>().Where(v => v.Name == value.Name).ToList();
+            return Store.All(type).OfType<EntityVersion>().Where(v => v.Name == name).ToList();
         }
     }
 }

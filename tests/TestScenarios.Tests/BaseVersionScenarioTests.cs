@@ -85,6 +85,24 @@ namespace TestScenarios.Tests
         }
 
         [TestMethod]
+        public void MakingAVersionEffectiveMakesTheOneEffectiveBeforeActive()
+        {
+            ChecklistVersionScenario first = new ChecklistVersionScenario { Activate = true };
+            first.Setup();
+            ChecklistVersionScenario second = new ChecklistVersionScenario { Activate = true, IsNewDefinition = false };
+            second.Entity.Name = first.Entity.Name;
+            second.Setup();
+            Assert.AreEqual(UniversalState.Active, GenericGetsScenario.GetObjectById<Checklist>(first.Entity.Id).UniversalState);
+
+            first.SetEffective();
+
+            Assert.AreEqual(UniversalState.Active, GenericGetsScenario.GetObjectById<Checklist>(second.Entity.Id).UniversalState);
+            Assert.AreEqual(first.Entity.Id, GenericGetsScenario.GetObjectByName<Checklist>(first.Entity.Name).Id);
+            first.TearDown();
+            second.TearDown();
+        }
+
+        [TestMethod]
         public void TearDownTerminatesEveryVersionAndTheChangeSetItMade()
         {
             ChecklistVersionScenario scenario = new ChecklistVersionScenario();

@@ -1,4 +1,3 @@
-using System;
 using System.ServiceModel;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using TestScenarios.Config;
@@ -47,7 +46,7 @@ namespace TestScenarios.Tests
             Config updated = ConfigScenario.UpdateConfig(path, 9);
 
             Assert.AreEqual(created.Id, updated.Id);
-            Assert.AreEqual(9, Convert.ToInt32(ConfigScenario.GetConfigByPath(path).Value));
+            Assert.AreEqual(9, ConfigScenario.GetConfigByPath(path).Value);
 
             ConfigScenario.DeleteConfig(updated);
 

@@ -53,6 +53,28 @@ namespace TestScenarios.Tests
         }
 
         [TestMethod]
+        public void SetupStoresPropertyValuesWithTheirTypesArraysToo()
+        {
+            DashboardScenario scenario = new DashboardScenario();
+            scenario.Dashboard.Properties = new DashboardPropertyCollection
+            {
+                new DashboardProperty { Name = "Int", ScalarType = Utilities.GetScalarTypeByName("Int"), Value = 7 },
+                new DashboardProperty { Name = "SmallInt", ScalarType = Utilities.GetScalarTypeByName("SmallInt"), Value = (short)7 },
+                new DashboardProperty { Name = "Decimal", ScalarType = Utilities.GetScalarTypeByName("Decimal"), Value = 0.1234567890123456789m },
+                new DashboardProperty { Name = "Time", ScalarType = Utilities.GetScalarTypeByName("Time"), Value = TimeSpan.FromMinutes(7) },
+                new DashboardProperty { Name = "Ints", ScalarType = Utilities.GetScalarTypeByName("Int"), IsArray = true, Value = new[] { 1, 2 } }
+            };
+            List<object> values = scenario.Dashboard.Properties.Select(p => p.Value).ToList();
+
+            scenario.Setup();
+
+            List<object> read = Read(scenario).Properties.Select(p => p.Value).ToList();
+            CollectionAssert.AreEqual(values.Take(4).ToList(), read.Take(4).ToList());
+            CollectionAssert.AreEqual((int[])values[4], (int[])read[4]);
+            scenario.TearDown();
+        }
+
+        [TestMethod]
         public void GeneratePropertiesGivesValuesOfEachScalarTypeArraysOfThemAndNullValues()
         {
             ScalarTypeCollection scalarTypes = new GetAllScalarTypesInput().GetAllScalarTypesSync().ScalarTypes;

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.ServiceModel;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using TestScenarios.GenericServicesScenario;
 using TestScenarios.Others;
@@ -73,6 +74,26 @@ namespace TestScenarios.Tests
         }
 
         [TestMethod]
+        public void SetupWithAnApprovalRoleThatDoesNotExistStoresNoDocument()
+        {
+            DocumentBOScenario scenario = new DocumentBOScenario { ApprovalRole = "No_Such_Role_" + Utilities.NewGuid() };
+
+            Assert.ThrowsException<FaultException>(() => scenario.Setup());
+
+            Assert.ThrowsException<FaultException>(() => GenericGetsScenario.GetObjectByName<Document>(scenario.Entity.Name));
+        }
+
+        [TestMethod]
+        public void GenerateAttributesAddsThemToTheDocumentEntityType()
+        {
+            DocumentBOScenario scenario = new DocumentBOScenario();
+
+            scenario.GenerateAttributes(2);
+
+            Assert.AreEqual(2, scenario.EntityAttributes.Count);
+        }
+
+        [TestMethod]
         public void SetupWithActivateOrMakeEffectiveApprovesTheChangeSet()
         {
             DocumentBOScenario active = new DocumentBOScenario { ChangeSet = BaseVersionScenarioTests.ChangeSetNotEffectiveOnApproval(), Activate = true };
@@ -101,7 +122,7 @@ namespace TestScenarios.Tests
             scenario.FullUpdateDocument(null, null, null, null, null, null, null, null, " ");
 
             Assert.AreEqual("Revolution", GenericGetsScenario.GetObjectById<Document>(scenario.Entity.Id).Keywords);
-            Assert.AreEqual(448L, GenericGetsScenario.LoadAttributes(scenario.Entity).Attributes["Pages"]);
+            Assert.AreEqual(448, GenericGetsScenario.LoadAttributes(scenario.Entity).Attributes["Pages"]);
             Assert.AreEqual("new content", System.Text.Encoding.UTF8.GetString(Content(scenario)));
             scenario.FullUpdateDocument(null, new System.Collections.ObjectModel.Collection<string> { "Pages" }, null, null, null, null, null, null, null);
             Assert.IsFalse(GenericGetsScenario.LoadAttributes(scenario.Entity).Attributes.ContainsKey("Pages"));

@@ -264,7 +264,7 @@ namespace Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.Inp
         /// <summary>Sends the call.</summary>
         public SetObjectVersionEffectiveOutput SetObjectVersionEffectiveSync()
         {
-            return new SetObjectVersionEffectiveOutput { Object = GenericServer.SetState((EntityVersion)this.Object, UniversalState.Effective) };
+            return new SetObjectVersionEffectiveOutput { Object = ChangeSetServer.MakeEffective((EntityVersion)this.Object) };
         }
     }
 

@@ -133,7 +133,7 @@ namespace Torvonix.Foundation.BusinessOrchestration.DynamicExecutionEngineManage
         /// <summary>Sends the call.</summary>
         public MakeActionVersionEffectiveOutput MakeActionVersionEffectiveSync()
         {
-            return new MakeActionVersionEffectiveOutput { Action = GenericServer.SetState(this.Action, UniversalState.Effective) };
+            return new MakeActionVersionEffectiveOutput { Action = ChangeSetServer.MakeEffective(this.Action) };
         }
     }
 }

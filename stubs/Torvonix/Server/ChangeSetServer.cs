@@ -26,7 +26,7 @@ namespace Torvonix.Foundation.Server
 
         /// <summary>
         /// Creates a version, <see cref="UniversalState.Created"/>: a new definition, refused under a name that a live version holds,
-        /// or else the next version of the name. A version made in a change set becomes one of its items.
+        /// or else the next version of the name; refused with an approval role that does not exist. A version made in a change set becomes one of its items.
         /// </summary>
         internal static T CreateVersion<T>(T value, bool newDefinition, string approvalRole) where T : EntityVersion
         {
@@ -39,13 +39,14 @@ namespace Torvonix.Foundation.Server
                     throw Store.Fault("10001", string.Format("{0} with name {1} already exists", version.GetType().Name, version.Name));
                 }
 
+                Role role = string.IsNullOrEmpty(approvalRole) ? null : SecurityServer.GetRole(approvalRole);
                 version.Version = versions.Select(v => v.Version).DefaultIfEmpty().Max() + 1;
                 version = Store.Insert(version, UniversalState.Created, false);
                 if (version.ChangeSet != null)
                 {
                     GenericServer.Change(version.ChangeSet, stored =>
                     {
-                        stored.ApprovalRole = string.IsNullOrEmpty(approvalRole) ? stored.ApprovalRole : SecurityServer.GetRole(approvalRole);
+                        stored.ApprovalRole = role ?? stored.ApprovalRole;
                         AddItems(stored, new[] { new ChangeSetItem { ObjectId = version.Id, Name = version.Name, ObjectType = version.GetType().Name, ObjectVersion = version.Version } });
                     });
                 }
@@ -81,6 +82,22 @@ namespace Torvonix.Foundation.Server
                 }
 
                 return GenericServer.Plain((EntityVersion)Store.Get(value.GetType(), value.Id));
+            }
+        }
+
+        /// <summary>
+        /// Makes a version Effective; the version of its name that was effective before becomes Active.
+        /// </summary>
+        internal static T MakeEffective<T>(T value) where T : EntityVersion
+        {
+            lock (Store.Gate)
+            {
+                foreach (EntityVersion effective in Versions(value.GetType(), ((EntityVersion)Store.Get(value.GetType(), value.Id)).Name).Where(v => v.UniversalState == UniversalState.Effective && v.Id != value.Id))
+                {
+                    GenericServer.SetState(effective, UniversalState.Active);
+                }
+
+                return GenericServer.SetState(value, UniversalState.Effective);
             }
         }
 
@@ -130,9 +147,13 @@ namespace Torvonix.Foundation.Server
                 item.UniversalState = UniversalState.Active;
                 Type type = typeof(EntityVersion).Assembly.GetTypes().First(t => t.Name == item.ObjectType && typeof(EntityVersion).IsAssignableFrom(t));
                 EntityVersion version = (EntityVersion)Store.Get(type, item.ObjectId);
-                if (version.UniversalState == UniversalState.Created)
+                if (version.UniversalState == UniversalState.Created && stored.MakeEffectiveOnApproval)
                 {
-                    GenericServer.SetState(version, stored.MakeEffectiveOnApproval ? UniversalState.Effective : UniversalState.Active);
+                    MakeEffective(version);
+                }
+                else if (version.UniversalState == UniversalState.Created)
+                {
+                    GenericServer.SetState(version, UniversalState.Active);
                 }
             }
         }

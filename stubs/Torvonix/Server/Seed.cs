@@ -33,7 +33,7 @@ namespace Torvonix.Foundation.Server
         /// <summary>
         /// The business-object classes whose entity types the library looks up by name.
         /// </summary>
-        private static readonly Type[] EntityTypes = { typeof(Site), typeof(Rule), typeof(ChangeSet), typeof(Checklist), typeof(Folder), typeof(Multimedia) };
+        private static readonly Type[] EntityTypes = { typeof(Site), typeof(Rule), typeof(ChangeSet), typeof(Checklist), typeof(Folder), typeof(Multimedia), typeof(Document) };
 
         /// <summary>
         /// The lookup tables that the scenarios fill.

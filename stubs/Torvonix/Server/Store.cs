@@ -3,6 +3,7 @@ namespace Torvonix.Foundation.Server
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.ServiceModel;
     using System.Security.Principal;
@@ -16,14 +17,15 @@ namespace Torvonix.Foundation.Server
     internal static class Store
     {
         /// <summary>
-        /// Serializer settings that keep the runtime types and the shared references of an object graph.
+        /// Serializer settings that keep the runtime types (of a value in an <c>object</c> member too) and the shared references of an object graph.
         /// </summary>
         private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.All,
-            PreserveReferencesHandling = PreserveReferencesHandling.All,
+            PreserveReferencesHandling = PreserveReferencesHandling.Objects,
             ObjectCreationHandling = ObjectCreationHandling.Replace,
-            ReferenceLoopHandling = ReferenceLoopHandling.Serialize
+            ReferenceLoopHandling = ReferenceLoopHandling.Serialize,
+            Converters = { new TypedValueConverter() }
         };
 
         /// <summary>
@@ -224,6 +226,44 @@ namespace Torvonix.Foundation.Server
         internal static FaultException Fault(string code, string message)
         {
             return new FaultException(new FaultReason(message), new FaultCode("Sender", new FaultCode(code)));
+        }
+
+        /// <summary>
+        /// Writes a value whose JSON form would read back as another type (an Int32 as an Int64, a Decimal as a Double, a Guid as a String)
+        /// with its type name, as <c>{"$type": ..., "$value": ...}</c>, which the serializer reads back as that type (a Decimal's value as a string,
+        /// which keeps all its digits).
+        /// </summary>
+        private class TypedValueConverter : JsonConverter
+        {
+            /// <inheritdoc/>
+            public override bool CanRead
+            {
+                get { return false; }
+            }
+
+            /// <inheritdoc/>
+            public override bool CanConvert(Type objectType)
+            {
+                return (objectType.IsPrimitive || objectType.IsEnum || objectType == typeof(decimal) || objectType == typeof(TimeSpan) || objectType == typeof(Guid))
+                    && objectType != typeof(bool) && objectType != typeof(long) && objectType != typeof(double);
+            }
+
+            /// <inheritdoc/>
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                writer.WriteStartObject();
+                writer.WritePropertyName("$type");
+                writer.WriteValue(value.GetType().FullName + ", " + value.GetType().Assembly.GetName().Name);
+                writer.WritePropertyName("$value");
+                writer.WriteRawValue(JsonConvert.SerializeObject(value is decimal ? Convert.ToString(value, CultureInfo.InvariantCulture) : value));
+                writer.WriteEndObject();
+            }
+
+            /// <inheritdoc/>
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                throw new NotSupportedException();
+            }
         }
     }
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Security.Principal;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
@@ -116,11 +117,11 @@ namespace TestScenarios
         }
 
         /// <summary>
-        /// Gets the current account as DOMAIN\user.
+        /// Gets the current account as Windows names it (DOMAIN\user), the account that the service calls run as.
         /// </summary>
         public static string DomainUserName
         {
-            get { return Environment.UserDomainName + "\\" + Environment.UserName; }
+            get { return WindowsIdentity.GetCurrent().Name; }
         }
 
         /// <summary>

@@ -119,7 +119,7 @@ namespace TestScenarios.EntityDocumentation
                 {
                     throw new HttpRequestException(string.Format("An error has occurred while downloading the attachment: {0}", response.StatusCode.ToString()));
                 }
-                var fileName = response.Content.Headers.ContentDisposition.FileName;
+                var fileName = response.Content.Headers.ContentDisposition.FileName?.Trim('"');
                 var fileExtension = !string.IsNullOrWhiteSpace(fileName) ? Path.GetExtension(fileName) : string.Empty;
                 // Path.Combine throws when the content-disposition name is null, so a response
                 // with no file name fails here before the empty-name check below is reached.

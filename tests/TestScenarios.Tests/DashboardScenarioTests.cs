@@ -40,6 +40,7 @@ namespace TestScenarios.Tests
             DashboardScenario scenario = new DashboardScenario { IsPrivate = true, IsSystem = true };
             scenario.Setup();
             Assert.IsTrue(scenario.Dashboard.IsPrivate && scenario.Dashboard.IsSystem);
+            Assert.AreEqual(Utilities.DomainUserName, Read(scenario).CreatedBy);
             scenario.TearDown();
             Assert.AreEqual(UniversalState.Active, Read(scenario).UniversalState);
 

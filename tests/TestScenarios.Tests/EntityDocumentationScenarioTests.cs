@@ -48,6 +48,21 @@ namespace TestScenarios.Tests
         }
 
         [TestMethod]
+        public void GetAttachmentKeepsTheExtensionOfAQuotedFileName()
+        {
+            EntityDocumentationScenario scenario = new EntityDocumentationScenario();
+            scenario.Setup();
+            string file = Path.Combine(Path.GetTempPath(), Utilities.NewGuid() + " notes.csv");
+            File.WriteAllText(file, "a;b");
+
+            var attachment = scenario.AddAttachment(file);
+            scenario.GetAttachment(attachment.Id);
+
+            Assert.AreEqual(".csv", Path.GetExtension(scenario.GetAttachmentMetadata(attachment.Id).LocalFilePathAndNameAfterDownload));
+            scenario.TearDown();
+        }
+
+        [TestMethod]
         public void AddAttachmentWithoutAFileUploadsTheSampleAndTearDownRemovesEverything()
         {
             EntityDocumentationScenario scenario = new EntityDocumentationScenario();

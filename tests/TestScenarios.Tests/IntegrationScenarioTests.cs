@@ -122,15 +122,15 @@ namespace TestScenarios.Tests
             IdocSegment top = idoc.Segments.Single();
             IdocSegment infotype = top.ChildSegments.Single();
 
-            idoc.SetSegmentFieldValue("KOSTL", "1");
+            Assert.IsTrue(idoc.SetSegmentFieldValue("KOSTL", "1"));
             Assert.AreEqual("1", idoc.GetFieldValue("KOSTL"));
 
-            idoc.SetSegmentFieldValue("OTYPE", "S", infotype);
+            Assert.IsFalse(idoc.SetSegmentFieldValue("OTYPE", "S", infotype));
             Assert.AreEqual("P", idoc.GetFieldValue("OTYPE"));
             idoc.SetSegmentFieldValue("OTYPE", "S", top);
             Assert.AreEqual("S", idoc.GetFieldValue("OTYPE"));
 
-            idoc.SetSegmentFieldValue("ENAME", "Bob", replaceFrom: "OTHER");
+            Assert.IsFalse(idoc.SetSegmentFieldValue("ENAME", "Bob", replaceFrom: "OTHER"));
             Assert.AreEqual("DEFAULT_NAME", idoc.GetFieldValue("ENAME"));
             idoc.SetSegmentFieldValue("ENAME", "Bob", replaceFrom: "DEFAULT_NAME");
             Assert.AreEqual("Bob", idoc.GetFieldValue("ENAME"));

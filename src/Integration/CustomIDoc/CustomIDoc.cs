@@ -144,12 +144,13 @@ namespace TestScenarios.Integration.CustomIDoc
         /// <returns></returns>
         public virtual bool SetSegmentFieldValue(string segmentFieldName, string segmentFieldValue, IdocSegment segment = null, string replaceFrom = null)
         {
+            bool modified = false;
             if (segment == null)
             {
                 if (this.Segments != null)
                 {
                     foreach (IdocSegment s in this.Segments)
-                        this.SetSegmentFieldValue(segmentFieldName, segmentFieldValue, s, replaceFrom);
+                        modified |= this.SetSegmentFieldValue(segmentFieldName, segmentFieldValue, s, replaceFrom);
                 }
             }
             else
@@ -158,17 +159,20 @@ namespace TestScenarios.Integration.CustomIDoc
                 {
                     foreach (IdocSegmentField f in segment.Fields)
                         if (f.FieldName.Equals(segmentFieldName) && (replaceFrom == null || replaceFrom == (f.FieldValue ?? string.Empty).ToString()))
+                        {
                             f.FieldValue = segmentFieldValue;
+                            modified = true;
+                        }
                 }
 
                 if (segment.HasChildren)
                 {
                     foreach (IdocSegment s in segment.ChildSegments)
-                        this.SetSegmentFieldValue(segmentFieldName, segmentFieldValue, s, replaceFrom);
+                        modified |= this.SetSegmentFieldValue(segmentFieldName, segmentFieldValue, s, replaceFrom);
                 }
             }
 
-            return false;
+            return modified;
         }
 
         /// <summary>

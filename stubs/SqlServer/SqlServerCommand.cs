@@ -81,14 +81,16 @@ namespace SqlServer
 
         /// <summary>
         /// The statement as SQLite runs it: <c>ISNULL(a, b)</c> as <c>IFNULL(a, b)</c> (SQLite reads ISNULL as an operator), and the schemas
-        /// that it names attached.
+        /// that it names attached, those of a comma-separated list of tables too.
         /// </summary>
         /// <returns>The SQLite command</returns>
         private SqliteCommand ToSqlite()
         {
             string sql = Regex.Replace(this.CommandText, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
+            string table = @"(?:\[?(?<schema>\w+)\]?\s*\.\s*)?\[?\w+\]?(?:\s+(?:AS\s+)?\w+)?";
             SqliteCommand command = ((SqlServerConnection)this.Connection).CreateSqliteCommand(
-                Regex.Matches(sql, @"\b(?:FROM|INTO|UPDATE|JOIN|TABLE)\s+\[?(\w+)\]?\s*\.\s*\[?\w", RegexOptions.IgnoreCase).Cast<Match>().Select(match => match.Groups[1].Value));
+                Regex.Matches(sql, @"\b(?:FROM|INTO|UPDATE|JOIN|TABLE)\s+" + table + @"(?:\s*,\s*" + table + ")*", RegexOptions.IgnoreCase).Cast<Match>()
+                    .SelectMany(match => match.Groups["schema"].Captures.Cast<Capture>()).Select(capture => capture.Value));
             command.CommandText = sql;
             command.CommandTimeout = this.CommandTimeout;
             foreach (SqlParameter parameter in this.parameters)

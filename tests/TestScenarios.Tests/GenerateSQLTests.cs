@@ -259,6 +259,18 @@ namespace TestScenarios.Tests
         }
 
         [TestMethod]
+        public void ATableOfAnotherSchemaAfterACommaIsFound()
+        {
+            this.InsertOrder(1, "A", 5);
+            GenerateSQL.ExecuteNonQuery(GenerateSQL.CreateCommand("CREATE TABLE inv.T_ST_Batch (BatchId INTEGER PRIMARY KEY)", CommandType.Text, this.connection));
+            GenerateSQL.ExecuteNonQuery(GenerateSQL.CreateCommand("INSERT INTO inv.T_ST_Batch (BatchId) VALUES (1), (2)", CommandType.Text, this.connection));
+
+            DbCommand count = GenerateSQL.CreateCommand("SELECT COUNT(*) FROM dbo.T_ST_Order o, inv.T_ST_Batch b WHERE b.BatchId >= o.OrderId", CommandType.Text, this.connection);
+
+            Assert.AreEqual(2L, GenerateSQL.ExecuteScalar(count));
+        }
+
+        [TestMethod]
         public void ExecuteReaderLeavesTheCallersConnectionOpenAndTheOthersCloseIt()
         {
             DbCommand read = GenerateSQL.CreateCommand("SELECT 1", CommandType.Text, this.connection);

@@ -76,7 +76,7 @@ namespace Torvonix.Foundation.Server
         {
             lock (Store.Gate)
             {
-                foreach (EntityVersion version in Versions(value.GetType(), ((EntityVersion)Store.Get(value.GetType(), value.Id)).Name))
+                foreach (EntityVersion version in StoredVersionsOf(value))
                 {
                     GenericServer.SetState(version, UniversalState.Terminated);
                 }
@@ -92,7 +92,7 @@ namespace Torvonix.Foundation.Server
         {
             lock (Store.Gate)
             {
-                foreach (EntityVersion effective in Versions(value.GetType(), ((EntityVersion)Store.Get(value.GetType(), value.Id)).Name).Where(v => v.UniversalState == UniversalState.Effective && v.Id != value.Id))
+                foreach (EntityVersion effective in StoredVersionsOf(value).Where(v => v.UniversalState == UniversalState.Effective && v.Id != value.Id))
                 {
                     GenericServer.SetState(effective, UniversalState.Active);
                 }
@@ -147,13 +147,16 @@ namespace Torvonix.Foundation.Server
                 item.UniversalState = UniversalState.Active;
                 Type type = typeof(EntityVersion).Assembly.GetTypes().First(t => t.Name == item.ObjectType && typeof(EntityVersion).IsAssignableFrom(t));
                 EntityVersion version = (EntityVersion)Store.Get(type, item.ObjectId);
-                if (version.UniversalState == UniversalState.Created && stored.MakeEffectiveOnApproval)
+                if (version.UniversalState == UniversalState.Created)
                 {
-                    MakeEffective(version);
-                }
-                else if (version.UniversalState == UniversalState.Created)
-                {
-                    GenericServer.SetState(version, UniversalState.Active);
+                    if (stored.MakeEffectiveOnApproval)
+                    {
+                        MakeEffective(version);
+                    }
+                    else
+                    {
+                        GenericServer.SetState(version, UniversalState.Active);
+                    }
                 }
             }
         }
@@ -202,6 +205,14 @@ namespace Torvonix.Foundation.Server
             {
                 throw Store.Fault("10003", string.Format("User {0} does not hold the approval role {1} of change set {2}", Store.CurrentUser, changeSet.ApprovalRole.Name, changeSet.Name));
             }
+        }
+
+        /// <summary>
+        /// The stored versions under the stored name of a version.
+        /// </summary>
+        private static List<EntityVersion> StoredVersionsOf(EntityVersion value)
+        {
+            return Versions(value.GetType(), ((EntityVersion)Store.Get(value.GetType(), value.Id)).Name);
         }
 
         /// <summary>

@@ -255,7 +255,7 @@ namespace Torvonix.Foundation.Server
                 writer.WritePropertyName("$type");
                 writer.WriteValue(value.GetType().FullName + ", " + value.GetType().Assembly.GetName().Name);
                 writer.WritePropertyName("$value");
-                writer.WriteRawValue(JsonConvert.SerializeObject(value is decimal ? Convert.ToString(value, CultureInfo.InvariantCulture) : value));
+                writer.WriteValue(value is decimal ? Convert.ToString(value, CultureInfo.InvariantCulture) : value);
                 writer.WriteEndObject();
             }
 

@@ -77,10 +77,10 @@ namespace TestScenarios
         /// Initializes a new instance of the <see cref="BaseVersionScenario&lt;T&gt;"/> class.
         /// </summary>
         /// <param name="reUseObject">if set to <c>true</c> [re use object].</param>
-        public BaseVersionScenario(bool reUseObject) 
+        public BaseVersionScenario(bool reUseObject) : base(reUseObject)
         {
-            // The base constructor with no arguments runs first and builds the default entity;
-            // these defaults are set after it.
+            // The base constructor runs first with the flag and builds the default entity; these
+            // defaults are set after it.
             this.IsNewDefinition = true;
             this.ApprovalRole = string.Empty;
         }

@@ -321,6 +321,7 @@ namespace TestScenarios.ChangeSetScenario
                     if (changeSetObject.ChangeSetItemsCollection == null ||
                         changeSetObject.ChangeSetItemsCollection.Count < NumberOfChangeSetItems)
                     {
+                        changeSetObject.ChangeSetItemsCollection = changeSetObject.ChangeSetItemsCollection ?? new ChangeSetItemCollection();
                         for (int i = 0; i < NumberOfChangeSetItems; i++)
                         {
                             // Each checklist is created inside this change set, so it is recorded
@@ -337,8 +338,6 @@ namespace TestScenarios.ChangeSetScenario
                                 };
                             checklistScenario.Setup();
 
-                            // Assumes ChangeSetItemsCollection is non-null here; a null collection
-                            // would throw.
                             changeSetObject.ChangeSetItemsCollection.Add(
                                 new ChangeSetItem()
                                 {

@@ -165,6 +165,11 @@ namespace TestScenarios.ChecklistScenario
                     ChangeSet = csbsScenario.ChangeSet;
 
                 }
+                else
+                {
+                    // A given change set is approved through a scenario that does not set it up again.
+                    csbsScenario = new TestScenarios.ChangeSetScenario.ChangeSetBOScenario { ChangeSet = this.ChangeSet };
+                }
                 Checklist.ChangeSet = ChangeSet;
 
                 if (this.ChecklistItemCol != null)
@@ -191,8 +196,6 @@ namespace TestScenarios.ChecklistScenario
                     Object = Checklist
                 }.CreateObjectSync().Object as Torvonix.Foundation.BusinessObjects.Checklist;
 
-                // Approval needs the scenario's own change set: when ChangeSet was passed in,
-                // csbsScenario is null here.
                 if (MakeActive || MakeEffective)
                 {
                     csbsScenario.RequestApproval();

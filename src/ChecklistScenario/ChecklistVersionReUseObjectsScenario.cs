@@ -173,9 +173,10 @@ namespace TestScenarios.ChecklistScenario
         /// </summary>
         public void TearDown()
         {
-            // Terminating an already terminated checklist is skipped; IgnoreLastServiceId lets the
-            // terminate go through even if the object changed since it was loaded.
-            if (Checklist != null && Checklist.UniversalState != UniversalState.Terminated)
+            // The shared default checklist is kept for the next tests, and an already terminated
+            // checklist is skipped; IgnoreLastServiceId lets the terminate go through even if the
+            // object changed since it was loaded.
+            if (ReUseChecklistVersion != AvailableChecklistsVersion.Default && Checklist != null && Checklist.UniversalState != UniversalState.Terminated)
             {
                 new Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects.TerminateObjectInput { Object = Checklist, IgnoreLastServiceId = true }.TerminateObjectSync();
             }

@@ -128,9 +128,10 @@ namespace TestScenarios.DashboardScenarios
                         Widget.UniversalState = UniversalState.Terminated;
                     }
                 }
-                // The shared folder named "widgets" (any case) is kept; any other folder is
-                // terminated. A null Folder throws here and the catch hides it.
-                if (Widget != null && Widget.Folder.Id > 0 && !Widget.Folder.Name.Equals("widgets", StringComparison.InvariantCultureIgnoreCase))
+                // The folder of a widget that this scenario created and removed is terminated,
+                // unless it is the shared folder named "widgets" (any case). A null Folder throws
+                // here and the catch hides it.
+                if (widgetCreated && Widget != null && !Widget.IsSystem && Widget.Folder.Id > 0 && !Widget.Folder.Name.Equals("widgets", StringComparison.InvariantCultureIgnoreCase))
                 {
                     Folder folder = (new GetObjectByIdInput() { Id = Widget.Folder.Id, Type = new Folder() }).GetObjectByIdSync().Instance as Folder;
 

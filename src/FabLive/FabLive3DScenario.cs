@@ -121,33 +121,30 @@ namespace TestScenarios.FabLive
 								throw new Exception("'MinNumberOfLayerFilterableProperties' cannot be higher than 'MaxNumberOfLayerFilterableProperties'");
 							}
 
-							// A minimum above the available count falls back to 0. Min and Max are
-							// not defaulted here, so both must be set or .Value throws.
-							if (MinNumberOfLayerFilterableProperties.HasValue && MinNumberOfLayerFilterableProperties.Value > filterableProperties.Count)
+							// Missing bounds default to 2 and 20 as for the other children. A minimum above
+							// the available count falls back to 0.
+							var minNumberOfFilterableProperties = MinNumberOfLayerFilterableProperties ?? 2;
+							var maxNumberOfFilterableProperties = MaxNumberOfLayerFilterableProperties ?? 20;
+							if (minNumberOfFilterableProperties > filterableProperties.Count)
 							{
-								MinNumberOfLayerFilterableProperties = 0;
+								minNumberOfFilterableProperties = 0;
 							}
 
-							// Max is clamped to the available count and then to 20. Writing the
-							// clamp back to the property means later layers inherit the narrower
-							// range, for example 5 available makes Max 5 for every following
-							// layer.
-							if (MaxNumberOfLayerFilterableProperties.HasValue)
+							// Max is clamped to the available count and then to 20, for this layer only, so a
+							// later layer's type with more reference properties keeps the wider range.
+							if (maxNumberOfFilterableProperties > filterableProperties.Count)
 							{
-								if (MaxNumberOfLayerFilterableProperties.Value > filterableProperties.Count)
-								{
-									MaxNumberOfLayerFilterableProperties = filterableProperties.Count;
-								}
+								maxNumberOfFilterableProperties = filterableProperties.Count;
+							}
 
-								if (MaxNumberOfLayerFilterableProperties.Value > 20)
-								{
-									MaxNumberOfLayerFilterableProperties = 20;
-								}
+							if (maxNumberOfFilterableProperties > 20)
+							{
+								maxNumberOfFilterableProperties = 20;
 							}
 
 							// The upper bound is passed as Max + 1, as an exclusive bound, so Max
 							// itself can be drawn: Min 1 and Max 3 give 1 to 3.
-							numberOfFilterableProperties = Utilities.RandomNumber(MinNumberOfLayerFilterableProperties.Value, MaxNumberOfLayerFilterableProperties.Value + 1);
+							numberOfFilterableProperties = Utilities.RandomNumber(minNumberOfFilterableProperties, maxNumberOfFilterableProperties + 1);
 						}
 						else
 						{
@@ -236,7 +233,7 @@ namespace TestScenarios.FabLive
 							item.ObjectRepresentations.Add(new FabLive3DObjectRepresentation
 							{
 								Name = "Z_FabLive3DObjectRepresentation_" + Utilities.NewGuid(),
-								Entity = Activator.CreateInstance(item.LayerEntityType.GetType()),
+								Entity = Activator.CreateInstance(typeof(FabLive3D).Assembly.GetType(typeof(FabLive3D).Namespace + "." + item.LayerEntityType.Name)),
 								Color = Utilities.GenerateRandomColorAsHexadecimalString(),
 								MainStateModelStateReason = null,
 								PositionX = default(Decimal),

@@ -199,7 +199,7 @@ namespace TestScenarios.Integration
         {
             if (!this.isCreated)
             {
-                CreateIntegrationEntry();
+                CreateIntegrationEntry(false);
             }
 
             DispatchIntegrationEntry(this.IntegrationEntry);

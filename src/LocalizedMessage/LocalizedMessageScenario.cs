@@ -118,13 +118,13 @@ namespace TestScenarios.LocalizedMessage
             {
                 Culture = GenericGetsScenario.GetObjectByName<Torvonix.Foundation.BusinessObjects.Cultures.Culture>("en-US");
             }
-            // If even one message has no culture, every message is given the scenario culture,
-            // which overwrites cultures that were set on purpose.
+            // Each message that has no culture is given the scenario culture; a culture set on
+            // purpose is kept.
             if(LocalizedMessages.Any(a => a.Culture == null))
             {
                 for (int i = 0; i < LocalizedMessages.Count; i++)
                 {
-                    LocalizedMessages[i].Culture = Culture;
+                    LocalizedMessages[i].Culture = LocalizedMessages[i].Culture ?? Culture;
                 }
             }
             FullUpdateLocalizedMessageInput inputMessages = new FullUpdateLocalizedMessageInput()

@@ -164,7 +164,8 @@ namespace TestScenarios.NameGenerator
                     _nameGenerator = unterminateInput.UnterminateNameGeneratorSync().NameGenerator;
                 }
 
-                if (_overrideExistingIfChanged)
+                // With no tokens added there is nothing to compare, so the stored tokens are kept.
+                if (_overrideExistingIfChanged && _tokensToCreate.Count > 0)
                 {
                     // A different token count is treated as a change straight away; when the
                     // counts match, each position is compared instead.

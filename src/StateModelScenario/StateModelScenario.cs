@@ -129,8 +129,8 @@ namespace TestScenarios.StateModelScenario
                 stateModelName = string.Format("Z_Automatic_Created_Test_StateModel_{0}", Utilities.GetUniqueKey());
             }
 
-            // This matches the layout overload except that it sets DataGroupId and has no
-            // final-state handling, so withFinalState is ignored here.
+            // This matches the layout overload except that it sets DataGroupId instead of the
+            // layout.
             var stateModel = new StateModel
             {
                 Name = stateModelName,
@@ -140,6 +140,11 @@ namespace TestScenarios.StateModelScenario
                 EntityTypeName = entityTypeName,
                 DataGroupId = dataGroupId
             };
+
+            if (withFinalState)
+            {
+                stateModelStateCollection[stateModelStateCollection.Count - 1].IsFinal = true;
+            }
 
             CreateStateModelInput input = new CreateStateModelInput();
             input.StateModel = stateModel;
@@ -249,7 +254,7 @@ namespace TestScenarios.StateModelScenario
             for (int i = 0; i < stateModelStateCollection.Count; i++)
             {
                 // For state i, pass j links to i+(j+1) and i-(j+1) when they are in range. With 4
-                // states and 1 per state this gives 0→1, 1→2, 2→3, 2→1, 3→2.
+                // states and 1 per state this gives 0→1, 1→2, 1→0, 2→3, 2→1, 3→2.
                 int aux_i = i - 1;
                 int aux_j = i + 1;
 
@@ -260,9 +265,7 @@ namespace TestScenarios.StateModelScenario
                         stateModelTransitionCollection.Add(CreateStateModelTransition(stateModelStateCollection[i], stateModelStateCollection[aux_j]));
                     }
 
-                    // The condition is > 0, not >= 0, so no transition ever targets the first
-                    // state. In the example, 1→0 is absent.
-                    if (aux_i > 0)
+                    if (aux_i >= 0)
                     {
                         stateModelTransitionCollection.Add(CreateStateModelTransition(stateModelStateCollection[i], stateModelStateCollection[aux_i]));
                     }

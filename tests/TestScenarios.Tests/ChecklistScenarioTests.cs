@@ -71,6 +71,21 @@ namespace TestScenarios.Tests
         }
 
         [TestMethod]
+        public void SetupWithAGivenChangeSetAndMakeActiveApprovesThatChangeSet()
+        {
+            ChangeSetBOScenario changeSet = new ChangeSetBOScenario();
+            changeSet.ChangeSet.MakeEffectiveOnApproval = false;
+            changeSet.Setup();
+            ChecklistScenario.ChecklistScenario scenario = new ChecklistScenario.ChecklistScenario { ChangeSet = changeSet.ChangeSet, MakeActive = true };
+            scenario.Setup();
+
+            Assert.AreEqual(UniversalState.Active, scenario.Checklist.UniversalState);
+            Assert.AreEqual(ChangeSetSystemState.Approved, ChangeSetOf(scenario.Checklist).SystemState);
+            scenario.TearDown();
+            changeSet.TearDown();
+        }
+
+        [TestMethod]
         public void SetupWithAChecklistGivenReusesTheOptionsChecklistAndLocksIt()
         {
             ChecklistScenario.ChecklistScenario scenario = new ChecklistScenario.ChecklistScenario { Checklist = new Checklist(), ReUseChecklistOption = ReUse.AvailableChecklistsVersion.CreateNew, LockChecklistWithCurrentUser = true };
@@ -108,10 +123,11 @@ namespace TestScenarios.Tests
         }
 
         [TestMethod]
-        public void ReUseDefaultSharesOneChecklist()
+        public void ReUseDefaultSharesOneChecklistThatTearDownKeeps()
         {
             ReUse first = new ReUse();
             first.Setup();
+            first.TearDown();
             ReUse second = new ReUse();
             second.Setup();
 

@@ -10,6 +10,11 @@ namespace TestScenarios.Tests
     [TestClass]
     public class FabLive3DScenarioTests
     {
+        private static int References(FabLive3DLayer layer)
+        {
+            return layer.LayerEntityType.Properties.Count(p => p.ReferenceType == ReferenceType.EntityType);
+        }
+
         [TestMethod]
         public void SetupCreatesAFabLive3DWithoutLayers()
         {
@@ -46,14 +51,14 @@ namespace TestScenarios.Tests
                 Assert.AreEqual(ReferenceType.EntityType, layer.LayerFilterableProperties.Single().EntityTypeProperty.ReferenceType);
                 Assert.AreEqual(2, layer.AppearancePropertyBehaviors.Count);
                 Assert.AreEqual(1, layer.ObjectRepresentations.Count);
-                Assert.IsTrue(layer.ObjectRepresentations.All(r => r.Entity is EntityType && r.Mesh.Vertices.Count == 20 && r.Mesh.Faces.All(f => f >= 0 && f < 1)));
+                Assert.IsTrue(layer.ObjectRepresentations.All(r => r.Entity.GetType().Name == layer.LayerEntityType.Name && r.Mesh.Vertices.Count == 20 && r.Mesh.Faces.All(f => f >= 0 && f < 1)));
             }
 
             scenario.TearDown();
         }
 
         [TestMethod]
-        public void SetupDrawsLayerCountsFromTheRanges()
+        public void SetupDrawsLayerCountsFromTheRangesOrTheirDefaults()
         {
             FabLive3DScenario scenario = new FabLive3DScenario
             {
@@ -68,17 +73,24 @@ namespace TestScenarios.Tests
             };
             scenario.Setup();
 
-            Assert.AreEqual(1, scenario.MaxNumberOfLayerFilterableProperties);
+            Assert.AreEqual(5, scenario.MaxNumberOfLayerFilterableProperties);
             Assert.AreEqual(2, scenario.MinNumberOfLayerObjectRepresentations);
             Assert.AreEqual(20, scenario.MaxNumberOfLayerObjectRepresentations);
             foreach (FabLive3DLayer layer in scenario.Entity.FabLive3DLayers)
             {
-                Assert.AreEqual(1, layer.LayerFilterableProperties.Count);
+                Assert.IsTrue(layer.LayerFilterableProperties.Count >= 1 && layer.LayerFilterableProperties.Count <= Math.Min(5, References(layer)));
                 Assert.IsTrue(layer.AppearancePropertyBehaviors.Count >= 2 && layer.AppearancePropertyBehaviors.Count <= 3);
                 Assert.IsTrue(layer.ObjectRepresentations.Count >= 2 && layer.ObjectRepresentations.Count <= 20);
             }
 
             scenario.TearDown();
+
+            FabLive3DScenario unbounded = new FabLive3DScenario { NumberOfLayers = 1, IsToCreateLayerFilterableProperties = true };
+            unbounded.Setup();
+
+            FabLive3DLayer only = unbounded.Entity.FabLive3DLayers.Single();
+            Assert.IsTrue(only.LayerFilterableProperties.Count <= References(only));
+            unbounded.TearDown();
         }
 
         [TestMethod]

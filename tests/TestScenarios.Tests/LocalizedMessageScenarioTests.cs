@@ -44,7 +44,7 @@ namespace TestScenarios.Tests
         }
 
         [TestMethod]
-        public void SetupGivesAllMessagesEnglishWhenOneHasNoCultureAndTearDownRemovesThem()
+        public void SetupGivesEnglishToAMessageWithoutACultureKeepsAChosenOneAndTearDownRemovesThem()
         {
             Culture other = GenericGetsScenario.CreateObject(new Culture { Name = "zz-" + Utilities.GetUniqueKey() });
             LocalizedMessageScenario scenario = new LocalizedMessageScenario(LocalizedMessageUsageType.Client, 2);
@@ -56,7 +56,8 @@ namespace TestScenarios.Tests
 
             LocalizedMessageCollection messages = scenario.LocalizedMessages;
             Assert.AreEqual("en-US", scenario.Culture.Name);
-            Assert.IsTrue(messages.All(m => m.Id > 0 && m.Culture.Name == "en-US"));
+            Assert.IsTrue(messages.All(m => m.Id > 0));
+            CollectionAssert.AreEqual(new[] { other.Name, "en-US" }, messages.Select(m => m.Culture.Name).ToArray());
 
             messages[0].MessageText = "Changed here only";
             scenario.Refresh();

@@ -28,22 +28,22 @@ namespace TestScenarios.Tests
 
             StateModel grouped = Scenario.CreateStateModel(null, true, null, 2, (long?)7);
             Assert.AreEqual(7, grouped.DataGroupId);
-            Assert.IsFalse(grouped.States.Any(s => s.IsFinal));
+            CollectionAssert.AreEqual(new[] { false, true }, grouped.States.Select(s => s.IsFinal).ToArray());
 
             StateModel sized = Scenario.CreateStateModel(3, 1, 5);
             Assert.AreEqual(1, sized.States[0].Attributes.Count);
-            Assert.AreEqual(4, sized.StateTransitions.Count);
+            Assert.AreEqual(6, sized.StateTransitions.Count);
         }
 
         [TestMethod]
-        public void TransitionsLinkNeighboursButNeverEnterTheFirstState()
+        public void TransitionsLinkNeighboursBothWays()
         {
             StateModelStateCollection states = Scenario.CreateStateModelStateCollection(4, 0);
 
             StateModelTransitionCollection transitions = Scenario.CreateStateModelTransitionCollection(1, states);
 
             int[][] pairs = transitions.Select(t => new[] { states.IndexOf(t.FromState), states.IndexOf(t.ToState) }).ToArray();
-            CollectionAssert.AreEqual(new[] { "0>1", "1>2", "2>3", "2>1", "3>2" }, pairs.Select(p => p[0] + ">" + p[1]).ToArray());
+            CollectionAssert.AreEqual(new[] { "0>1", "1>2", "1>0", "2>3", "2>1", "3>2" }, pairs.Select(p => p[0] + ">" + p[1]).ToArray());
         }
 
         [TestMethod]

@@ -34,20 +34,28 @@ namespace TestScenarios.Tests
         }
 
         [TestMethod]
-        public void SetupCopiesTheFlagsAndTearDownKeepsASystemOrExistingWidgetAndTheWidgetsFolder()
+        public void SetupCopiesTheFlagsAndTearDownKeepsASystemOrExistingWidgetWithItsFolderAndTheWidgetsFolder()
         {
-            Folder widgets = FolderOperations.CreateFolder(0, "Widgets");
-            WidgetScenario scenario = new WidgetScenario { IsPrivate = true, IsSystem = true, Folder = widgets };
+            FolderBOScenario folder = new FolderBOScenario();
+            folder.Setup();
+            WidgetScenario scenario = new WidgetScenario { IsPrivate = true, IsSystem = true, Folder = folder.Folder };
             scenario.Setup();
             Assert.IsTrue(scenario.Widget.IsPrivate && scenario.Widget.IsSystem);
             scenario.TearDown();
-            Assert.AreEqual(UniversalState.Active, GenericGetsScenario.GetObjectById<Folder>(widgets.Id).UniversalState);
+            Assert.AreEqual(UniversalState.Active, GenericGetsScenario.GetObjectById<Folder>(folder.Folder.Id).UniversalState);
 
             WidgetScenario existing = new WidgetScenario { Widget = GenericGetsScenario.GetObjectById<Widget>(scenario.Widget.Id) };
             existing.Setup();
             Assert.AreEqual(scenario.Widget.Id, existing.Widget.Id);
             existing.TearDown();
             Assert.AreEqual(UniversalState.Active, GenericGetsScenario.GetObjectById<Widget>(scenario.Widget.Id).UniversalState);
+            Assert.AreEqual(UniversalState.Active, GenericGetsScenario.GetObjectById<Folder>(folder.Folder.Id).UniversalState);
+
+            Folder widgets = FolderOperations.CreateFolder(0, "Widgets");
+            WidgetScenario shared = new WidgetScenario { Folder = widgets };
+            shared.Setup();
+            shared.TearDown();
+            Assert.AreEqual(UniversalState.Active, GenericGetsScenario.GetObjectById<Folder>(widgets.Id).UniversalState);
         }
 
         [TestMethod]

@@ -75,8 +75,10 @@ namespace TestScenarios
             // forever.
             while (!System.IO.File.Exists(Path.Combine(RunningPath, fileNameOriginal)))
             {
-                WebClient wc = new WebClient();
-                wc.DownloadFile(Utilities.ShareFileName, Path.Combine(RunningPath, fileNameOriginal));
+                using (WebClient wc = new WebClient())
+                {
+                    wc.DownloadFile(Utilities.ShareFileName, Path.Combine(RunningPath, fileNameOriginal));
+                }
                 Thread.Sleep(500);
             }
 
@@ -101,8 +103,10 @@ namespace TestScenarios
             // its own Filename.
             while (!System.IO.File.Exists(Path.Combine(RunningPath, Entity.Filename)))
             {
-                WebClient wc = new WebClient();
-                wc.DownloadFile(Utilities.ShareFileName, Path.Combine(RunningPath, Entity.Filename));
+                using (WebClient wc = new WebClient())
+                {
+                    wc.DownloadFile(Utilities.ShareFileName, Path.Combine(RunningPath, Entity.Filename));
+                }
                 Thread.Sleep(500);
             }
 

@@ -61,6 +61,7 @@ namespace TestScenarios
                 {
                     int ErrorCode = (int)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
                     CloseHandle(token);
+                    token = System.IntPtr.Zero;
 
                     log += "DuplicateToken() failed with error code: " + ErrorCode + "\r\n";
                     // Callers must handle null, as no exception is raised for a failed logon.

@@ -127,14 +127,14 @@ namespace TestScenarios.EntityDocumentation
                 var result = string.Empty;
                 if (!string.IsNullOrWhiteSpace(localFilePathAndName) && File.Exists(localFilePathAndName))
                 {
-                    result = filePathAndName;
+                    result = localFilePathAndName;
                 }
-                if (!string.IsNullOrWhiteSpace(filePathAndName) || File.Exists(filePathAndName))
+                else if (!string.IsNullOrWhiteSpace(filePathAndName) || File.Exists(filePathAndName))
                 {
-                    // This branch runs whenever the header gave a non-blank name, so the saved
-                    // file normally gets a fresh GUID name in the share path and keeps only the
-                    // extension. A repeated run then cannot overwrite an earlier download or the
-                    // upload source.
+                    // Without a requested path, this branch runs whenever the header gave a
+                    // non-blank name, so the saved file gets a fresh GUID name in the share path
+                    // and keeps only the extension. A repeated run then cannot overwrite an
+                    // earlier download or the upload source.
                     result = Path.Combine(defaultTemporaryPath, Guid.NewGuid().ToString());
                     if (!string.IsNullOrWhiteSpace(fileExtension))
                     {
@@ -256,8 +256,10 @@ namespace TestScenarios.EntityDocumentation
                 // DownloadFile ends the loop.
                 while (!File.Exists(LocalFilePathAndName))
                 {
-                    var myWebClient = new WebClient();
-                    myWebClient.DownloadFile(defaultFileDownloadUrl, LocalFilePathAndName);
+                    using (var myWebClient = new WebClient())
+                    {
+                        myWebClient.DownloadFile(defaultFileDownloadUrl, LocalFilePathAndName);
+                    }
                     Thread.Sleep(500);
                 }
             }

@@ -73,9 +73,8 @@ namespace TestScenarios.GenericServicesScenario
 
 			Collection<object> genericServicesCollection = objInput.GetObjectsByFilterSync().Instance;
 
-			// Takes the first match; a non-null but empty result throws here, while a null result
-			// yields a new blank instance.
-			return (genericServicesCollection != null) ? (T)genericServicesCollection[0] : Activator.CreateInstance<T>();
+			// Takes the first match; a null or empty result yields a new blank instance.
+			return (genericServicesCollection != null && genericServicesCollection.Count > 0) ? (T)genericServicesCollection[0] : Activator.CreateInstance<T>();
 		}
 
 
@@ -116,7 +115,7 @@ namespace TestScenarios.GenericServicesScenario
 
 			Collection<object> genericServicesCollection = objInput.GetObjectsByFilterSync().Instance;
 
-			return (genericServicesCollection != null) ? (T)genericServicesCollection[0] : Activator.CreateInstance<T>();
+			return (genericServicesCollection != null && genericServicesCollection.Count > 0) ? (T)genericServicesCollection[0] : Activator.CreateInstance<T>();
 		}
 
 		/// <summary>
@@ -169,9 +168,8 @@ namespace TestScenarios.GenericServicesScenario
 
 			Collection<object> genericServicesCollection = objInput.GetObjectsByFilterSync().Instance;
 
-			// First match only; an empty non-null result throws, and a null result gives a new
-			// blank instance.
-			return (genericServicesCollection != null) ? (T)genericServicesCollection[0] : Activator.CreateInstance<T>();
+			// First match only; a null or empty result gives a new blank instance.
+			return (genericServicesCollection != null && genericServicesCollection.Count > 0) ? (T)genericServicesCollection[0] : Activator.CreateInstance<T>();
 		}
 
 		/// <summary>
@@ -266,9 +264,9 @@ namespace TestScenarios.GenericServicesScenario
 		/// <returns>Returns object</returns>
 		public static Torvonix.Foundation.BusinessObjects.NgpDataSet GetObjectsByFilterAsDataSet<T>(FilterCollection Filters, int levelsToLoad)
 		{
-			// levelsToLoad is accepted but not passed to the input.
 			GetObjectsByFilterAsDataSetInput input = new GetObjectsByFilterAsDataSetInput();
 			input.Filter = Filters;
+			input.LevelsToLoad = levelsToLoad;
 			input.Type = Activator.CreateInstance<T>();
 
 			Torvonix.Foundation.BusinessObjects.NgpDataSet objList = input.GetObjectsByFilterAsDataSetSync().Instance;

@@ -317,7 +317,7 @@ namespace TestScenarios.Others
                     FileName = Path.GetFileName(LBOGeneratorScriptPathIncludingScript)
                 };
 
-                Process.Start(processStartInfo);
+                Process.Start(processStartInfo)?.Dispose();
             }
 
             return entityType;

@@ -197,6 +197,30 @@ namespace TestScenarios.Tests
         }
 
         [TestMethod]
+        public void UpdateDataRowByKeysFindsTheRowByAKeyEndingInIdOrByTheKeysOldValueAndFillsTheMissingAuditColumns()
+        {
+            this.InsertOrder(1, "First", 5);
+            this.InsertOrder(2, "Second", 5);
+            List<string> idKey = new List<string> { "OrderId" };
+            DataTable table = Table("OrderId", "Name", "LastServiceHistoryId");
+            DataRow first = table.Rows.Add(1L, "Renamed", 5L);
+
+            GenerateSQL.UpdateDataRow(first, GenerateSQL.BuildUpdateSQL(table, idKey), this.connection, 6, 7, idKey, false);
+
+            DataTable stored = this.ReadOrders();
+            Assert.AreEqual("Renamed", stored.Rows[0]["Name"]);
+            Assert.AreEqual(Utilities.DomainUserName, stored.Rows[0]["ModifiedBy"]);
+            Assert.AreEqual(7L, stored.Rows[0]["LastOperationHistorySeq"]);
+            Assert.AreEqual("Second", stored.Rows[1]["Name"]);
+
+            DataRow second = stored.Rows[1];
+            second["Name"] = "Second renamed";
+            GenerateSQL.UpdateDataRow(second, GenerateSQL.BuildUpdateSQL(stored, Keys), this.connection, 8, 9, Keys, false);
+
+            Assert.AreEqual("Second renamed", this.ReadOrders().Rows[1]["Name"]);
+        }
+
+        [TestMethod]
         public void UpdateDataRowByRowIdWritesTheRowOfThatId()
         {
             this.InsertOrder(1, "Other", 5);

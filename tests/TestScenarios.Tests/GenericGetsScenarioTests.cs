@@ -1,4 +1,3 @@
-using System;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using TestScenarios.GenericServicesScenario;
 using Torvonix.Foundation.BusinessObjects;
@@ -21,7 +20,8 @@ namespace TestScenarios.Tests
 
             Assert.AreEqual(versions[0].Id, GenericGetsScenario.GetObjectByIdAndVersion<Checklist>(versions[0].Id, 1).Id);
             Assert.AreEqual(versions[1].Id, GenericGetsScenario.GetObjectByIdAndVersion<Checklist>(versions[1].Id, 2, 1).Id);
-            Assert.ThrowsException<ArgumentOutOfRangeException>(() => GenericGetsScenario.GetObjectByIdAndVersion<Checklist>(versions[0].Id, 2));
+            Assert.AreEqual(0, GenericGetsScenario.GetObjectByIdAndVersion<Checklist>(versions[0].Id, 2).Id);
+            Assert.AreEqual(0, GenericGetsScenario.GetObjectByIdAndVersion<Checklist>(versions[0].Id, 2, 1).Id);
         }
 
         [TestMethod]
@@ -34,6 +34,7 @@ namespace TestScenarios.Tests
             Assert.AreEqual(versions[1].Id, GenericGetsScenario.GetObjectByNameAndVersion<Checklist>(versions[0].Name, 2).Id);
             Assert.AreEqual(versions[1].Id, GenericGetsScenario.GetObjectByNameAndVersion<Checklist>(versions[0].Name, 2L, 1).Id);
             Assert.AreEqual(versions[0].Id, GenericGetsScenario.GetObjectByNameAndVersion<Checklist>(versions[0].Name, 1L, 0).Id);
+            Assert.AreEqual(0, GenericGetsScenario.GetObjectByNameAndVersion<Checklist>(versions[0].Name, 3L, 0).Id);
         }
     }
 }

@@ -253,6 +253,9 @@ namespace Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.Inp
         /// <summary>Gets or sets the filters.</summary>
         public FilterCollection Filter { get; set; }
 
+        /// <summary>Gets or sets how deep related objects are loaded.</summary>
+        public int LevelsToLoad { get; set; }
+
         /// <summary>Sends the call.</summary>
         public GetObjectsByFilterAsDataSetOutput GetObjectsByFilterAsDataSetSync()
         {

@@ -204,7 +204,7 @@ namespace Torvonix.TestScenarios.Others
                     // parameter with the old value and its SET parameter.
                     if (IsKey(column.ColumnName, tableProperties))
                     {
-                        InsertParameter(command, keyParamName, row[column.ColumnName], System.Data.ParameterDirection.Input);
+                        InsertParameter(command, keyParamName, row[column.ColumnName, row.HasVersion(DataRowVersion.Original) ? DataRowVersion.Original : DataRowVersion.Current], System.Data.ParameterDirection.Input);
                     }
 
                     #endregion Adds the key
@@ -259,6 +259,7 @@ namespace Torvonix.TestScenarios.Others
                 }
             }
 
+            AddMissingUpdateParameters(command, dataTable, lastOperationHistorySequence);
             return command;
         }
 
@@ -356,7 +357,32 @@ namespace Torvonix.TestScenarios.Others
                 }
             }
 
+            AddMissingUpdateParameters(command, dataTable, lastOperationHistorySequence);
             return command;
+        }
+
+        /// <summary>
+        /// Adds the parameters of the audit columns that BuildUpdateSQL sets also when the table lacks them
+        /// </summary>
+        /// <param name="command">The update command.</param>
+        /// <param name="dataTable">The table of the row.</param>
+        /// <param name="lastOperationHistorySequence">The last operation history sequence.</param>
+        private static void AddMissingUpdateParameters(DbCommand command, DataTable dataTable, long lastOperationHistorySequence)
+        {
+            if (!dataTable.Columns.Contains("ModifiedBy"))
+            {
+                InsertParameter(command, "@ModifiedBy", Utilities.DomainUserName, ParameterDirection.Input);
+            }
+
+            if (!dataTable.Columns.Contains("ModifiedOn"))
+            {
+                InsertParameter(command, "@ModifiedOn", Utilities.CurrentUTCDateTime, ParameterDirection.Input);
+            }
+
+            if (!dataTable.Columns.Contains("LastOperationHistorySeq"))
+            {
+                InsertParameter(command, "@LastOperationHistorySeq", lastOperationHistorySequence, ParameterDirection.Input);
+            }
         }
 
         /// <summary>
@@ -636,8 +662,8 @@ namespace Torvonix.TestScenarios.Others
             {
                 // Every column whose name ends in "id", ignoring case, is left out of the SET
                 // list. That includes LastServiceHistoryId, so the flag below is never set and the
-                // mandatory block always appends it again. Key columns ending in "id" are also
-                // left out of the WHERE clause.
+                // mandatory block always appends it again. Other key columns ending in "id" are
+                // still matched in the WHERE clause below.
                 if (!column.AutoIncrement && !column.ColumnName.ToLowerInvariant().EndsWith("id"))
                 {
                     switch (column.ColumnName.ToUpper(CultureInfo.InvariantCulture))
@@ -679,6 +705,11 @@ namespace Torvonix.TestScenarios.Others
                         // IsKey.
                         keysSb.AppendFormat("ISNULL([{0}], '') = ISNULL(@{0}_NGPKEY, '')", column.ColumnName);
                     }
+                }
+                else if (!column.AutoIncrement && IsKey(column.ColumnName, tableProperties) && !column.ColumnName.ToUpper(CultureInfo.InvariantCulture).Equals("LASTSERVICEHISTORYID"))
+                {
+                    if (keysSb.Length > 0) keysSb.Append(" AND ");
+                    keysSb.AppendFormat("ISNULL([{0}], '') = ISNULL(@{0}_NGPKEY, '')", column.ColumnName);
                 }
             }
 

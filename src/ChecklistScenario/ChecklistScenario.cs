@@ -43,6 +43,7 @@ namespace TestScenarios.ChecklistScenario
         private int order = 1;
         private AttributeCollection checklistVersionAttributes = null;
         private TestScenarios.ChangeSetScenario.ChangeSetBOScenario csbsScenario = null;
+        private bool isSharedDefaultChecklist = false;
 
         /// <summary>
         /// The default constructor sets Serial mode; the other constructor leaves ExecutionMode at
@@ -254,6 +255,7 @@ namespace TestScenarios.ChecklistScenario
                 ChecklistVersionReUseObjectsScenario scenario = new ChecklistVersionReUseObjectsScenario();
                 scenario.ReUseChecklistVersion = ReUseChecklistOption;
                 scenario.Setup();
+                isSharedDefaultChecklist = ReUseChecklistOption == ChecklistVersionReUseObjectsScenario.AvailableChecklistsVersion.Default;
 
                 Checklist = scenario.Checklist;
 
@@ -288,13 +290,17 @@ namespace TestScenarios.ChecklistScenario
                     UnlockChecklist(Checklist);
                 }
 
-                // All versions are terminated, not only the one loaded.
-                TerminateAllVersionsInput terminateAllVersionsInput = new Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects.TerminateAllVersionsInput
+                // All versions are terminated, not only the one loaded; the shared default
+                // checklist is kept for the next tests.
+                if (!isSharedDefaultChecklist)
                 {
-                    Object = Checklist,
-                    IgnoreLastServiceId = true
-                };
-                Checklist = terminateAllVersionsInput.TerminateAllVersionsSync().Object as Torvonix.Foundation.BusinessObjects.Checklist;
+                    TerminateAllVersionsInput terminateAllVersionsInput = new Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects.TerminateAllVersionsInput
+                    {
+                        Object = Checklist,
+                        IgnoreLastServiceId = true
+                    };
+                    Checklist = terminateAllVersionsInput.TerminateAllVersionsSync().Object as Torvonix.Foundation.BusinessObjects.Checklist;
+                }
             }
         }
 

@@ -128,6 +128,9 @@ namespace TestScenarios.Tests
             ReUse first = new ReUse();
             first.Setup();
             first.TearDown();
+            ChecklistScenario.ChecklistScenario reusing = new ChecklistScenario.ChecklistScenario { Checklist = new Checklist() };
+            reusing.Setup();
+            reusing.TearDown();
             ReUse second = new ReUse();
             second.Setup();
 

@@ -662,8 +662,8 @@ namespace Torvonix.TestScenarios.Others
             {
                 // Every column whose name ends in "id", ignoring case, is left out of the SET
                 // list. That includes LastServiceHistoryId, so the flag below is never set and the
-                // mandatory block always appends it again. Other key columns ending in "id" are
-                // still matched in the WHERE clause below.
+                // mandatory block always appends it again. Key columns ending in "id" are still
+                // matched in the WHERE clause below.
                 if (!column.AutoIncrement && !column.ColumnName.ToLowerInvariant().EndsWith("id"))
                 {
                     switch (column.ColumnName.ToUpper(CultureInfo.InvariantCulture))
@@ -695,20 +695,16 @@ namespace Torvonix.TestScenarios.Others
                     }
 
                     sb.Append("[").Append(column.ColumnName).Append("]=@").Append(column.ColumnName);
-
-                    if (IsKey(column.ColumnName, tableProperties))
-                    {
-                        if (keysSb.Length > 0) keysSb.Append(" AND ");
-                        // Each key is compared through a separate "_NGPKEY" parameter. This lets a
-                        // key column be both set to its new value and matched on its old value in
-                        // the same statement. CreateUpdateCommand adds these parameters through
-                        // IsKey.
-                        keysSb.AppendFormat("ISNULL([{0}], '') = ISNULL(@{0}_NGPKEY, '')", column.ColumnName);
-                    }
                 }
-                else if (!column.AutoIncrement && IsKey(column.ColumnName, tableProperties) && !column.ColumnName.ToUpper(CultureInfo.InvariantCulture).Equals("LASTSERVICEHISTORYID"))
+
+                // The history id is matched by the mandatory block below.
+                if (!column.AutoIncrement && IsKey(column.ColumnName, tableProperties) && !column.ColumnName.ToUpper(CultureInfo.InvariantCulture).Equals("LASTSERVICEHISTORYID"))
                 {
                     if (keysSb.Length > 0) keysSb.Append(" AND ");
+                    // Each key is compared through a separate "_NGPKEY" parameter. This lets a
+                    // key column be both set to its new value and matched on its old value in
+                    // the same statement. CreateUpdateCommand adds these parameters through
+                    // IsKey.
                     keysSb.AppendFormat("ISNULL([{0}], '') = ISNULL(@{0}_NGPKEY, '')", column.ColumnName);
                 }
             }

@@ -134,8 +134,7 @@ namespace TestScenarios
         {
             get
             {
-                string name = this.Entity.GetType().Name + "DefaultProperty";
-                return name;
+                return this.Entity.GetType().Name + "DefaultProperty";
             }
         }
 
@@ -149,8 +148,7 @@ namespace TestScenarios
         {
             get
             {
-                string name = this.Entity.GetType().Name + "DefaultStateModel";
-                return name;
+                return this.Entity.GetType().Name + "DefaultStateModel";
             }
         }
 
@@ -517,20 +515,20 @@ namespace TestScenarios
             this.entityStateModels = new StateModelCollection();
             this.entityCurrentStates = new CurrentEntityStateCollection();
 
-            for (int currentState = 0; currentState < numberOfStateModels; currentState++)
+            for (int index = 0; index < numberOfStateModels; index++)
             {
                 // Names are one-based with an optional suffix, for example with type Resource,
                 // final state and index 0: "ResourceDefaultStateModelWithFinalState1".
-                string systemSettingString = this.DefaultStateModelName + (withFinalState ? "WithFinalState" : string.Empty) + (currentState + 1).ToString();
-                StateModel stateModel = EntityTypeScenario.GetStateModel(this.Entity.GetType().Name, systemSettingString);
+                string stateModelName = this.DefaultStateModelName + (withFinalState ? "WithFinalState" : string.Empty) + (index + 1).ToString();
+                StateModel stateModel = EntityTypeScenario.GetStateModel(this.Entity.GetType().Name, stateModelName);
                 // An existing model with the same name is reused, so repeated runs do not create
                 // duplicate state models.
                 if (stateModel == null)
                 {
-                    stateModel = StateModelScenario.StateModelScenario.CreateStateModel(systemSettingString, withFinalState, this.Entity.GetType().Name);
+                    stateModel = StateModelScenario.StateModelScenario.CreateStateModel(stateModelName, withFinalState, this.Entity.GetType().Name);
                     // The name is set again on the returned object so the collections hold the
                     // same name that the lookup above searches for.
-                    stateModel.Name = systemSettingString;
+                    stateModel.Name = stateModelName;
                 }
 
                 this.entityStateModels.Add(stateModel);

@@ -59,7 +59,7 @@ namespace TestScenarios
 
                 if (false == retVal)
                 {
-                    int ErrorCode = (int)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
+                    int ErrorCode = System.Runtime.InteropServices.Marshal.GetLastWin32Error();
                     CloseHandle(token);
                     token = System.IntPtr.Zero;
 

@@ -194,11 +194,11 @@ namespace TestScenarios.Others
         {
             // The same generated value is used for the name and inside the description, which
             // keeps them paired for lookup.
-            string randomGuiid = prefix + Utilities.NewGuid();
+            string uniqueName = prefix + Utilities.NewGuid();
             EntityType entityType = new EntityType()
             {
-                Name = randomGuiid,
-                Description = "Desc_" + randomGuiid,
+                Name = uniqueName,
+                Description = "Desc_" + uniqueName,
                 Properties = properties,
                 StateModels = stateModels,
                 Operations = operations
@@ -519,13 +519,11 @@ namespace TestScenarios.Others
         {
             // The type parameter does not affect the result. The name and description are
             // independent GUIDs.
-            Operation operation = new Operation()
+            return new Operation()
             {
                 Name = Utilities.NewGuid(),
                 Description = Utilities.NewGuid()
             };
-
-            return operation;
         }
 
         /// <summary>
@@ -535,13 +533,11 @@ namespace TestScenarios.Others
         /// <returns>Operation created with the prefix Name and the prefix Description</returns>
         public static Operation CreateOperation(string operationPrefix)
         {
-            Operation operation = new Operation()
+            return new Operation()
             {
                 Name = operationPrefix + "_" + Utilities.NewGuid(),
                 Description = operationPrefix
             };
-
-            return operation;
         }
 
         /// <summary>
@@ -843,14 +839,14 @@ namespace TestScenarios.Others
         public static StateModel GetStateModel(string entityTypeName, string stateModelName)
         {
             // A name that resolves to no entity type is passed on to the load service as is.
-            LoadEntityTypeStateModelsInput sMexec = new LoadEntityTypeStateModelsInput { EntityType = GetEntityTypeByName(entityTypeName) };
+            LoadEntityTypeStateModelsInput loadStateModelsInput = new LoadEntityTypeStateModelsInput { EntityType = GetEntityTypeByName(entityTypeName) };
 
-            var klk = sMexec.LoadEntityTypeStateModelsSync().EntityType;
-            if (klk != null)
+            var entityType = loadStateModelsInput.LoadEntityTypeStateModelsSync().EntityType;
+            if (entityType != null)
             {
                 // Matching is by exact name and returns the first hit, or null when the entity
                 // type has no state model with that name.
-                return klk.StateModels.FirstOrDefault(E => E.Name == stateModelName);
+                return entityType.StateModels.FirstOrDefault(stateModel => stateModel.Name == stateModelName);
             }
             return null;
         }

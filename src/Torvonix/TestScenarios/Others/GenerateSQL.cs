@@ -531,7 +531,7 @@ namespace Torvonix.TestScenarios.Others
         {
             var sb = new StringBuilder("INSERT INTO " + table.TableName + " (");
 
-            var sb2 = new StringBuilder("VALUES (");
+            var valuesBuilder = new StringBuilder("VALUES (");
 
             var first = true;
 
@@ -582,11 +582,11 @@ namespace Torvonix.TestScenarios.Others
                     else
                     {
                         sb.Append(", ");
-                        sb2.Append(", ");
+                        valuesBuilder.Append(", ");
                     }
 
                     sb.AppendFormat("[{0}]", column.ColumnName);
-                    sb2.AppendFormat("@{0}", column.ColumnName);
+                    valuesBuilder.AppendFormat("@{0}", column.ColumnName);
                 }
             }
 
@@ -598,43 +598,43 @@ namespace Torvonix.TestScenarios.Others
             if (!createdBySearched)
             {
                 sb.Append(", CreatedBy");
-                sb2.Append(", @CreatedBy");
+                valuesBuilder.Append(", @CreatedBy");
             }
 
             if (!createdOnSearched)
             {
                 sb.Append(", CreatedOn");
-                sb2.Append(", @CreatedOn");
+                valuesBuilder.Append(", @CreatedOn");
             }
 
             if (!modifiedBySearched)
             {
                 sb.Append(", ModifiedBy");
-                sb2.Append(", @ModifiedBy");
+                valuesBuilder.Append(", @ModifiedBy");
             }
 
             if (!modifiedOnSearched)
             {
                 sb.Append(", ModifiedOn");
-                sb2.Append(", @ModifiedOn");
+                valuesBuilder.Append(", @ModifiedOn");
             }
 
             if (!lastServiceHistoryIdSearched)
             {
                 sb.Append(", LastServiceHistoryId");
-                sb2.Append(", @LastServiceHistoryId");
+                valuesBuilder.Append(", @LastServiceHistoryId");
             }
 
             if (!lastOperationHistorySequenceSearched)
             {
                 sb.Append(", LastOperationHistorySeq");
-                sb2.Append(", @LastOperationHistorySeq");
+                valuesBuilder.Append(", @LastOperationHistorySeq");
             }
 
             #endregion Adds key fields depending on boolean
 
             sb.Append(") ");
-            sb.Append(sb2.ToString());
+            sb.Append(valuesBuilder.ToString());
             sb.Append(")");
 
             return sb.ToString();
@@ -1125,11 +1125,11 @@ namespace Torvonix.TestScenarios.Others
                 var rx = new Regex(@"^\d\d:\d\d:\d\d$");
                 if (!rx.IsMatch(timeout)) throw new Exception("DatabaseConnectionTimeout");
 
-                var ts = timeout.Split(':');
+                var parts = timeout.Split(':');
 
-                var hours = int.Parse(ts[0]);
-                var minutes = int.Parse(ts[1]);
-                var seconds = int.Parse(ts[2]);
+                var hours = int.Parse(parts[0]);
+                var minutes = int.Parse(parts[1]);
+                var seconds = int.Parse(parts[2]);
 
                 var t = new TimeSpan(hours, minutes, seconds);
                 // The timeout has already been checked against two-digit groups, so the longest it
@@ -1164,11 +1164,11 @@ namespace Torvonix.TestScenarios.Others
         /// <returns></returns>
         public static DataTableReader ExecuteReader(DbCommand command, CommandBehavior behavior)
         {
-            var isConnectionOpen = false;
+            var connectionOpenedHere = false;
 
             if (command.Connection.State == ConnectionState.Closed)
             {
-                isConnectionOpen = true;
+                connectionOpenedHere = true;
                 command.Connection.Open();
             }
 
@@ -1191,12 +1191,11 @@ namespace Torvonix.TestScenarios.Others
 
             // The connection is closed only when this method opened it. A connection the caller
             // had already opened is left open.
-            if (isConnectionOpen && command.Connection.State == ConnectionState.Open) command.Connection.Close();
+            if (connectionOpenedHere && command.Connection.State == ConnectionState.Open) command.Connection.Close();
 
             // All rows are buffered in memory before they are returned, so the caller gets a
             // reader that needs no live connection.
-            var dataTableReader = new DataTableReader(tables.ToArray());
-            return dataTableReader;
+            return new DataTableReader(tables.ToArray());
         }
 
         /// <summary>

@@ -159,9 +159,7 @@ namespace TestScenarios
                 PackageVersion = packageVersion
             };
             
-            var automationProtocol = getAutomationProtocolDataInput.GetAutomationProtocolDataSync();
-            
-            return automationProtocol.AutomationProtocol;
+            return getAutomationProtocolDataInput.GetAutomationProtocolDataSync().AutomationProtocol;
         }
 
         /// <summary>
@@ -441,19 +439,19 @@ namespace TestScenarios
                 PackageVersion = packageVersion
             };
 
-            var automationProtocol = getAutomationProtocolDataInput.GetAutomationProtocolDataSync();
+            var automationProtocol = getAutomationProtocolDataInput.GetAutomationProtocolDataSync().AutomationProtocol;
             // The server returns template data; a unique name and description keep protocols from
             // different runs apart.
-            automationProtocol.AutomationProtocol.Name = $"Z_AutomationProtocol_{Utilities.NewGuid()}";
-            automationProtocol.AutomationProtocol.Description = $"{Utilities.NewGuid()}";
+            automationProtocol.Name = $"Z_AutomationProtocol_{Utilities.NewGuid()}";
+            automationProtocol.Description = Utilities.NewGuid();
 
-            automationProtocol.AutomationProtocol.ChangeSet = this.ChangeSet;
+            automationProtocol.ChangeSet = this.ChangeSet;
 
-            automationProtocol.AutomationProtocol.Type = "General";
-            automationProtocol.AutomationProtocol.Package = DefaultPackage;
-            automationProtocol.AutomationProtocol.PackageVersion = packageVersion;
+            automationProtocol.Type = "General";
+            automationProtocol.Package = DefaultPackage;
+            automationProtocol.PackageVersion = packageVersion;
 
-            return automationProtocol.AutomationProtocol;
+            return automationProtocol;
         }
         
         /// <summary>

@@ -147,7 +147,7 @@ namespace TestScenarios.ChangeSetScenario
             try
             {
                 //Get the user account -> Format domain\username
-                string userAccount = System.Security.Principal.WindowsIdentity.GetCurrent().Name.ToString();
+                string userAccount = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
                 //Get the user name
                 string userName = userAccount.Substring(userAccount.IndexOf('\\') + 1);
                 _User = new Torvonix.Foundation.Security.User { UserAccount = userAccount, UserName = userName };
@@ -395,7 +395,7 @@ namespace TestScenarios.ChangeSetScenario
                     try
                     {
                         AddUserToRole(changeSetObject.ApprovalRole ?? MissingRole,
-                            System.Security.Principal.WindowsIdentity.GetCurrent().Name.ToString());
+                            System.Security.Principal.WindowsIdentity.GetCurrent().Name);
                     }
                     catch { }
                     changeSetObject = new RejectChangeSetInput
@@ -522,8 +522,8 @@ namespace TestScenarios.ChangeSetScenario
             if (role != null)
             {
                 //Create the UserName object
-                string userAcc = userName.Substring(userName.IndexOf('\\') + 1);
-                Torvonix.Foundation.Security.User myUser = new Torvonix.Foundation.Security.User { UserAccount = userName, UserName = userAcc };
+                string nameWithoutDomain = userName.Substring(userName.IndexOf('\\') + 1);
+                Torvonix.Foundation.Security.User myUser = new Torvonix.Foundation.Security.User { UserAccount = userName, UserName = nameWithoutDomain };
 
                 Torvonix.Foundation.Security.User user = null;
 

@@ -482,7 +482,7 @@ namespace TestScenarios.DashboardScenarios
                                 {
                                     // The upper bound is exclusive, so values fall in
                                     // -32768..32766 and the short cast never overflows.
-                                    _ShortList.Add((short)Convert.ChangeType(r.Next(-32768, 32767), typeof(short)));
+                                    _ShortList.Add((short)r.Next(short.MinValue, short.MaxValue));
                                 }
                                 if (_DashboardProperty.IsArray)
                                 {
@@ -500,7 +500,7 @@ namespace TestScenarios.DashboardScenarios
                                 {
                                     // Long values stay inside the int range, because they are
                                     // drawn as ints and then widened.
-                                    _LongList.Add((long)Convert.ChangeType(r.Next(int.MinValue, int.MaxValue), typeof(long)));
+                                    _LongList.Add(r.Next(int.MinValue, int.MaxValue));
                                 }
                                 if (_DashboardProperty.IsArray)
                                 {

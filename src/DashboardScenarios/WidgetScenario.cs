@@ -236,8 +236,7 @@ namespace TestScenarios.DashboardScenarios
                 Assert.AreEqual(expected.ScalarType, actual.ScalarType);
             }
 
-            // The object casts make MSTest use object equality.
-            Assert.AreEqual((object)expected.Value, (object)actual.Value);
+            Assert.AreEqual(expected.Value, actual.Value);
             Assert.AreEqual(expected.UniversalState, actual.UniversalState);
 
             if (expected.EntityType != null && actual.EntityType != null)
@@ -257,7 +256,7 @@ namespace TestScenarios.DashboardScenarios
             }
             else
             {
-                Assert.AreEqual((object)expected.Entity, (object)actual.Entity);
+                Assert.AreEqual(expected.Entity, actual.Entity);
             }
         }
     }

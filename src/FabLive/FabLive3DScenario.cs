@@ -52,34 +52,34 @@ namespace TestScenarios.FabLive
 				// Only candidate types that exist and have at least one entity-type reference
 				// property are kept. If none qualify, the collection is empty and ElementAt below
 				// throws for the first layer.
-				var entityTypesToExclude = new EntityTypeCollection();
+				var candidateEntityTypes = new EntityTypeCollection();
 
-				var files = EntityTypeScenario.GetEntityTypeByName("Rule");
+				var ruleEntityType = EntityTypeScenario.GetEntityTypeByName("Rule");
 
-				if (files != null && files.Properties != null && files.Properties.Any(q => q.ReferenceType == ReferenceType.EntityType))
+				if (ruleEntityType != null && ruleEntityType.Properties != null && ruleEntityType.Properties.Any(q => q.ReferenceType == ReferenceType.EntityType))
 				{
-					entityTypesToExclude.Add(files);
+					candidateEntityTypes.Add(ruleEntityType);
 				}
 
-				var machineStates = EntityTypeScenario.GetEntityTypeByName("ChangeSet");
+				var changeSetEntityType = EntityTypeScenario.GetEntityTypeByName("ChangeSet");
 
-				if (machineStates != null && machineStates.Properties != null && machineStates.Properties.Any(q => q.ReferenceType == ReferenceType.EntityType))
+				if (changeSetEntityType != null && changeSetEntityType.Properties != null && changeSetEntityType.Properties.Any(q => q.ReferenceType == ReferenceType.EntityType))
 				{
-					entityTypesToExclude.Add(machineStates);
+					candidateEntityTypes.Add(changeSetEntityType);
 				}
 
-				var systemMessages = EntityTypeScenario.GetEntityTypeByName("Folder");
+				var folderEntityType = EntityTypeScenario.GetEntityTypeByName("Folder");
 
-				if (systemMessages != null && systemMessages.Properties != null && systemMessages.Properties.Any(q => q.ReferenceType == ReferenceType.EntityType))
+				if (folderEntityType != null && folderEntityType.Properties != null && folderEntityType.Properties.Any(q => q.ReferenceType == ReferenceType.EntityType))
 				{
-					entityTypesToExclude.Add(systemMessages);
+					candidateEntityTypes.Add(folderEntityType);
 				}
 
-				var changeSets = EntityTypeScenario.GetEntityTypeByName("Multimedia");
+				var multimediaEntityType = EntityTypeScenario.GetEntityTypeByName("Multimedia");
 
-				if (changeSets != null && changeSets.Properties != null && changeSets.Properties.Any(q => q.ReferenceType == ReferenceType.EntityType))
+				if (multimediaEntityType != null && multimediaEntityType.Properties != null && multimediaEntityType.Properties.Any(q => q.ReferenceType == ReferenceType.EntityType))
 				{
-					entityTypesToExclude.Add(changeSets);
+					candidateEntityTypes.Add(multimediaEntityType);
 				}
 
 				for (int i = 0; i < nmrOfItems; i++)
@@ -94,7 +94,7 @@ namespace TestScenarios.FabLive
 						DesignTimeColor = Utilities.GenerateRandomColorAsHexadecimalString(),
 						IsObjectPositioningAutomatic = true,
 						IsVisible = true,
-						LayerEntityType = entityTypesToExclude.ElementAt(new Random().Next((entityTypesToExclude.Count)))
+						LayerEntityType = candidateEntityTypes.ElementAt(new Random().Next((candidateEntityTypes.Count)))
 					};
 
 					// A type with no properties leaves AppearanceProperty null instead of failing.

@@ -42,7 +42,7 @@ namespace TestScenarios.FabLive
         {
             // Names and description carry a new GUID so repeated runs do not collide; both corners
             // sit at the origin.
-            var item = new Torvonix.Foundation.BusinessObjects.FabLive
+            return new Torvonix.Foundation.BusinessObjects.FabLive
             {
                 Description = "AreaDesc " + Utilities.NewGuid(),
                 Name = "fabLive " + Utilities.NewGuid(),
@@ -59,7 +59,6 @@ namespace TestScenarios.FabLive
                     YCoordinate = 0
                 }
             };
-            return item;
         }
 
         /// <summary>
@@ -106,7 +105,7 @@ namespace TestScenarios.FabLive
 
             // Only the first imported record is kept. The import is expected to return at least
             // one, since indexing an empty list throws.
-            FabLive = importOutput.FabLives[0] as Torvonix.Foundation.BusinessObjects.FabLive;
+            FabLive = importOutput.FabLives[0];
         }
 
     }

@@ -25,20 +25,20 @@ namespace TestScenarios.QueryObject
         /// </summary>
         public void Setup()
         {
-            Torvonix.Foundation.BusinessObjects.QueryObject.QueryObject querObject = null;
+            Torvonix.Foundation.BusinessObjects.QueryObject.QueryObject queryObject = null;
 
             if(Entity == null)
             {
-                querObject = GetDefaultObject();
+                queryObject = GetDefaultObject();
             }
             else
             {
-                querObject = this.Entity;
+                queryObject = this.Entity;
             }
 
             // A preset Entity is created as given; otherwise a default query over Rule is used.
             // Either way Entity is replaced by the object the service returns.
-            this.Entity = GenericServicesScenario.GenericGetsScenario.CreateObject(querObject);
+            this.Entity = GenericServicesScenario.GenericGetsScenario.CreateObject(queryObject);
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace TestScenarios.QueryObject
         {
             var entity = new Torvonix.Foundation.BusinessObjects.QueryObject.QueryObject
             {
-                Name = string.Format("Z_Automatic_QueryObject_" + Utilities.NewGuid()),
+                Name = "Z_Automatic_QueryObject_" + Utilities.NewGuid(),
                 EntityTypeName = "Rule",
                 Query = new Query()
                 {

@@ -289,7 +289,7 @@ namespace TestScenarios.UIPageScenario
             string fileContent = string.Empty;
             // The resource name must match the embedded file's namespace path. A missing resource
             // gives a null stream, and the reader fails.
-            using (System.IO.Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("TestScenarios.UIPage.UIPageWithQueryObjectWidget.json"))
+            using (System.IO.Stream stream = assembly.GetManifestResourceStream("TestScenarios.UIPage.UIPageWithQueryObjectWidget.json"))
             {
                 System.IO.StreamReader reader = new System.IO.StreamReader(stream);
                 fileContent = reader.ReadToEnd();

@@ -25,7 +25,7 @@ namespace TestScenarios
         /// {0} is replaced with the folder Id, e.g. folder 1234 gives
         /// "A_Tale_of_Two_Cities_T_1234.pdf", so each document uploads its own copy of the file.
         /// </summary>
-        private string fileName = "A_Tale_of_Two_Cities_T_{0}.pdf";
+        private string fileNameFormat = "A_Tale_of_Two_Cities_T_{0}.pdf";
         
         /// <summary>The path where the document files are kept</summary>
         public string RunningPath = Utilities.SharePath;
@@ -57,7 +57,7 @@ namespace TestScenarios
             // Every default document gets a fresh folder, whose Id also names the local file copy.
             this.folderScenario = new FolderBOScenario();
             this.folderScenario.Setup();
-            string fileNameToSave = Path.Combine(this.RunningPath, string.Format(fileName, this.folderScenario.Folder.Id));
+            string fileNameToSave = Path.Combine(this.RunningPath, string.Format(fileNameFormat, this.folderScenario.Folder.Id));
 
             Document doc = new Document()
             {
@@ -67,7 +67,7 @@ namespace TestScenarios
                 DocumentGroup = "Epics",
                 CreationDate = new DateTime(1859, 4, 30),
                 Description = "The novel depicts the plight of the French peasantry demoralized by the French aristocracy in the years leading up to the revolution, the corresponding brutality demonstrated by the revolutionaries toward the former aristocrats in the early years of the revolution, and many unflattering social parallels with life in London during the same time period. It follows the lives of several protagonists through these events. The most notable are Charles Darnay and Sydney Carton.",
-                Filename = string.Format(fileName, this.folderScenario.Folder.Id),
+                Filename = string.Format(fileNameFormat, this.folderScenario.Folder.Id),
                 Folder = this.folderScenario.Folder,
             };
 
@@ -182,7 +182,7 @@ namespace TestScenarios
            CurrentEntityStateCollection stateModelsToAdd, CurrentEntityStateCollection stateModelsToAdjust,
            StateModelCollection stateModelsToRemove, string fullFileName)
         {
-            var inp = new FullUpdateDocumentInput
+            var input = new FullUpdateDocumentInput
             {
                 FullUpdateParameters = new FullUpdateParameters
                 {
@@ -200,9 +200,9 @@ namespace TestScenarios
 
             // A null or blank path updates metadata only and leaves the stored file as it is.
             if (!string.IsNullOrWhiteSpace(fullFileName))
-                inp.FullFileName = fullFileName;
+                input.FullFileName = fullFileName;
 
-            Entity = inp.FullUpdateDocumentSync().Document;
+            Entity = input.FullUpdateDocumentSync().Document;
         }
         
         /// <summary>

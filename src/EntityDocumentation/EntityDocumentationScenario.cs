@@ -98,8 +98,7 @@ namespace TestScenarios.EntityDocumentation
                 {
                     throw new HttpRequestException(string.Format("An error has occurred while uploading the attachment: {0}", response.StatusCode.ToString()));
                 }
-                string result = await response.Content.ReadAsStringAsync();
-                return result;
+                return await response.Content.ReadAsStringAsync();
             }
         }
 
@@ -241,8 +240,7 @@ namespace TestScenarios.EntityDocumentation
             }
 
             // Returns null when the id is not tracked. Entries without an Attachment never match.
-            var ReferredObjectAttachment = ReferredObjectAttachments.Where(q => q.Attachment != null && q.Attachment.Id == attachmentId).FirstOrDefault();
-            return ReferredObjectAttachment;
+            return ReferredObjectAttachments.Where(q => q.Attachment != null && q.Attachment.Id == attachmentId).FirstOrDefault();
         }
 
         public EntityDocumentation AddAttachment(string localFilePathAndName = null)

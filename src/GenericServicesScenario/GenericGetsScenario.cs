@@ -133,8 +133,7 @@ namespace TestScenarios.GenericServicesScenario
 			input.Type = Activator.CreateInstance<T>();
 
 			// The cast through object lets any T be returned without a type constraint.
-			T genericService = (T)(object)(input.GetObjectByNameSync().Instance);
-			return genericService;
+			return (T)(object)input.GetObjectByNameSync().Instance;
 		}
 
 		/// <summary>
@@ -269,9 +268,7 @@ namespace TestScenarios.GenericServicesScenario
 			input.LevelsToLoad = levelsToLoad;
 			input.Type = Activator.CreateInstance<T>();
 
-			Torvonix.Foundation.BusinessObjects.NgpDataSet objList = input.GetObjectsByFilterAsDataSetSync().Instance;
-
-			return objList;
+			return input.GetObjectsByFilterAsDataSetSync().Instance;
 		}
 
 		/// <summary>
@@ -322,8 +319,7 @@ namespace TestScenarios.GenericServicesScenario
 		public static Location GetObjectLocation<T>(T entity) where T : Entity
 		{
 			GetObjectLocationInput objInput = new GetObjectLocationInput() { Object = entity };
-			Location loc = objInput.GetObjectLocationSync().Location;
-			return loc;
+			return objInput.GetObjectLocationSync().Location;
 		}
 	}
 }

@@ -76,16 +76,16 @@ namespace TestScenarios.GenericTables
 				GenericTablePropertiesCollection genericTablePropertiesCollection = new GenericTablePropertiesCollection();
 				const int NumberOfProperties = 4;
 
-				for (int property = 0; property < NumberOfProperties; property++)
+				for (int propertyIndex = 0; propertyIndex < NumberOfProperties; propertyIndex++)
 				{
 					GenericTableProperty genericTableProperty = new GenericTableProperty
 					{
 						DefaultValue = "NA",
-						Description = string.Format("Field K{0}", property + 1),
-						IsKey = (property < 3),
-						IsMandatory = (property < 3),
-						Name = string.Format("K{0}", property + 1),
-						Position = property + 1,
+						Description = string.Format("Field K{0}", propertyIndex + 1),
+						IsKey = (propertyIndex < 3),
+						IsMandatory = (propertyIndex < 3),
+						Name = string.Format("K{0}", propertyIndex + 1),
+						Position = propertyIndex + 1,
 						ReferencePropertyId = -1,
 						ReferenceTypeId = -1,
 						ScalarType = Utilities.GetScalarTypeByName(Utilities.ScalarTypeTypes.VarChar.ToString()),

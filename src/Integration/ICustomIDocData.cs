@@ -10,7 +10,7 @@ namespace TestScenarios.Integration
     public interface ICustomIDocData
     {
         /// <summary>
-        /// Gets the IDoc type, the same as the type of the ERPConnect IDoc Message <see cref="IdocDocument.DocumentType"/>
+        /// Gets the IDoc type, the same as the type of the ERPConnect IDoc Message <see cref="Idoc.IDOCTYP"/>
         /// </summary>
         IDocType IdocType { get; }
 

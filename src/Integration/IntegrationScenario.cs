@@ -114,12 +114,12 @@ namespace TestScenarios.Integration
 
             // Table 0 of this data set holds the resolution rows. It is reused below both to
             // remove them and to add the new route.
-            var originalDataTable = updatedSmartTable.Data.ToDataSet();
+            var originalDataSet = updatedSmartTable.Data.ToDataSet();
 
             // The new route takes an id one above the largest one found. For example, with a
             // largest value of 41 the new row gets 42; with no rows or no values, -1 gives 0.
             long biggestServiceHistoryId = -1;
-            foreach (DataRow row in originalDataTable.Tables[0].Rows)
+            foreach (DataRow row in originalDataSet.Tables[0].Rows)
             {
                 if (row["LastServiceHistoryId"] != null && row["LastServiceHistoryId"] != DBNull.Value)
                 {
@@ -140,10 +140,10 @@ namespace TestScenarios.Integration
                 // The removal is sent to the server only. The local data set still holds the rows
                 // that were read, and they go into the insert below together with the new route.
                 SmartTable = updatedSmartTable,
-                Table = originalDataTable.FromDataSet()
+                Table = originalDataSet.FromDataSet()
             }.RemoveSmartTableRowsSync();
 
-            var newRow = originalDataTable.Tables[0].NewRow();
+            var newRow = originalDataSet.Tables[0].NewRow();
             newRow["IntegrationHandlerResolutionId"] = -1;
             // Blank or whitespace settings fall back to the defaults. ActionName and
             // ErrorHandlingActionName fall back to an empty string.
@@ -166,9 +166,9 @@ namespace TestScenarios.Integration
             newRow["IsEnabled"] = this.IsToCreateDisabledRoutes ? false : true;
             newRow["LastServiceHistoryId"] = biggestServiceHistoryId + 1;
             newRow["LastOperationHistorySeq"] = -1;
-            originalDataTable.Tables[0].Rows.Add(newRow);
+            originalDataSet.Tables[0].Rows.Add(newRow);
 
-            new InsertOrUpdateSmartTableRowsInput() { SmartTable = updatedSmartTable, Table = originalDataTable.FromDataSet() }.InsertOrUpdateSmartTableRowsSync();
+            new InsertOrUpdateSmartTableRowsInput() { SmartTable = updatedSmartTable, Table = originalDataSet.FromDataSet() }.InsertOrUpdateSmartTableRowsSync();
 
             // Every type that GetCustomIdoc returns derives from CustomIDoc, so this cast yields
             // the IDoc itself.
@@ -245,7 +245,7 @@ namespace TestScenarios.Integration
             {
                 System.Threading.Tasks.Parallel.ForEach(entries, (entry) =>
                 {
-                    var data = new DispatchIntegrationEntriesInput()
+                    new DispatchIntegrationEntriesInput()
                     {
                         IntegrationEntries = new IntegrationEntryCollection() { entry }
                     }.DispatchIntegrationEntriesSync();
@@ -348,8 +348,6 @@ namespace TestScenarios.Integration
             // A null IDoc yields an empty IntegrationEntry, never null.
             if (idoc != null)
             {
-                var dataForIdoc = idoc.Configuration;
-
                 var body = idoc.GetIdocBody();
                 // For example, an IDoc of type ZPROD01 gets the context "Type: ZPROD01".
                 var messageContext = string.Format("Type: {0}", idoc.IDOCTYP);
@@ -384,7 +382,7 @@ namespace TestScenarios.Integration
 
         public ErpTrigger CreateIntegrationTrigger(string sourceName, string targetName)
         {
-            var result = new CreateObjectInput()
+            return new CreateObjectInput()
             {
                 Object = new ErpTrigger()
                 {
@@ -393,7 +391,6 @@ namespace TestScenarios.Integration
                     TargetName = targetName
                 }
             }.CreateObjectSync().Object as ErpTrigger;
-            return result;
         }
 
         /// <summary>

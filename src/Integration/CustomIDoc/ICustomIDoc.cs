@@ -4,7 +4,7 @@ using System.Linq;
 namespace TestScenarios.Integration.CustomIDoc
 {
     /// <summary>
-    /// Defines the members that extends a <see cref="IdocDocument"/> directly, allowing direct access to an IDoc configuration properties and structure.
+    /// Defines the members that extends a <see cref="Idoc"/> directly, allowing direct access to an IDoc configuration properties and structure.
     /// </summary>
     /// <remarks>
     /// Provides helper methods to get and set custom app server IDoc segment fields
@@ -15,7 +15,7 @@ namespace TestScenarios.Integration.CustomIDoc
         /// <summary>
         /// Gets the IDoc configuration and structure definition
         /// </summary>
-        /// <remarks>Original object to which this members extend <see cref="IdocDocument.ConfigurationProperties"/></remarks>
+        /// <remarks>Original object to which this members extend <see cref="Idoc"/></remarks>
         ICustomIDocData Configuration { get; }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace TestScenarios.Integration.CustomIDoc
         /// </summary>
         /// <param name="segmentFieldName">Segment field simple name</param>
         /// <param name="segmentFieldValue">Value to set</param>
-        /// <param name="segment">Optionally, explicitly set the segment name if one isn't directly inferred by the segment field name. Use <see cref="IdocDocument.SpecifiedSegments"/></param>
+        /// <param name="segment">Optionally, explicitly set the segment name if one isn't directly inferred by the segment field name. Use <see cref="Idoc.Segments"/></param>
         /// <param name="replaceFrom">To replace string before setting the value.</param>
         /// <returns>True if the value is modified</returns>
         bool SetSegmentFieldValue(string segmentFieldName, string segmentFieldValue, IdocSegment segment = null, string replaceFrom = null);

@@ -1,6 +1,5 @@
 using Torvonix.Foundation.BusinessObjects;
 using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects;
-using Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.OutputObjects;
 using Torvonix.Foundation.Common.Base;
 using System;
 using TestScenarios.GenericServicesScenario;
@@ -89,7 +88,7 @@ namespace TestScenarios.ChecklistScenario
                 }
                 if (LockChecklistWithTestUser || LockChecklistWithCurrentUser)
                 {
-                    LockObjectsOutput lockObjectsOutput = new Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects.LockObjectsInput
+                    new Torvonix.Foundation.BusinessOrchestration.GenericServiceManagement.InputObjects.LockObjectsInput
                     {
                         Objects = new System.Collections.ObjectModel.Collection<object> { checklist }
                     }.LockObjectsSync();
@@ -116,7 +115,7 @@ namespace TestScenarios.ChecklistScenario
                     {
                         Objects = new System.Collections.ObjectModel.Collection<object> { checklist }
                     };
-                    UnlockObjectsOutput unlockObjectsOutput = input.UnlockObjectsSync();
+                    input.UnlockObjectsSync();
 
                     ImpersonateUserUtil.ResetImpersonateUser(wictx);
                 }

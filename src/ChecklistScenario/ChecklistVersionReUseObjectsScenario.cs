@@ -80,13 +80,13 @@ namespace TestScenarios.ChecklistScenario
             string defaultChecklistName = "TestScenariosDefaultChecklist6"; // that means Default Checklist Version 6, if you change affected tests scenarios that use it, change it here
 
             //We try to Get the Checklist Version by name, null is returned if there is not such
-            Checklist obj = GetChecklistVersionByName(defaultChecklistName);
+            Checklist existingChecklist = GetChecklistVersionByName(defaultChecklistName);
 
             // The default checklist is shared across tests by its fixed name, so an existing one
             // is reused rather than recreated; its items are whatever the first creator gave it.
-            if (obj != null)
+            if (existingChecklist != null)
             {
-                return obj;
+                return existingChecklist;
             }
 
             //If it does not exist, do the default way of Checklist Version creation           
@@ -211,10 +211,7 @@ namespace TestScenarios.ChecklistScenario
         /// <returns>The Checklist Item with a Task Activity</returns>       
         public static ChecklistItem CreateChecklistItemManualTask(bool isOptional, bool isFloating, String ItemType = null)
         {
-            // This instance is immediately replaced by the initializer below and never used.
-            ChecklistItem checklistItem = new ChecklistItem();
-
-            checklistItem = new ChecklistItem
+            ChecklistItem checklistItem = new ChecklistItem
             {
                 Name = $"Z_Automatic_Created_Test_CklItem_{Utilities.GetUniqueKey()}",
                 IsFloating = isFloating,
@@ -274,9 +271,7 @@ namespace TestScenarios.ChecklistScenario
         /// <returns>The Checklist Item with an + Activity</returns>      
         public static ChecklistItem CreateChecklistItemManualAction(bool isOptional, bool isFloating, String ItemType = null)
         {
-            ChecklistItem checklistItem = new ChecklistItem();
-
-            checklistItem = new ChecklistItem
+            ChecklistItem checklistItem = new ChecklistItem
             {
                 Name = $"ChecklistItem_{Utilities.NewGuid()}",
                 IsFloating = isFloating,
@@ -298,10 +293,7 @@ namespace TestScenarios.ChecklistScenario
         public static ChecklistItem CreateChecklistItemAutomaticAction(String ItemType = null)
         {
 
-            // This instance is immediately replaced by the initializer below and never used.
-            ChecklistItem checklistItem = new ChecklistItem();
-
-            checklistItem = new ChecklistItem
+            ChecklistItem checklistItem = new ChecklistItem
             {
                 Name = $"ChecklistItem_{Utilities.NewGuid()}",
                 IsFloating = false,

@@ -23,9 +23,7 @@ namespace TestScenarios.Config
 
                 // An existing entry is returned unchanged, even when its value differs from value.
                 // If the lookup throws, the entry is taken to be missing and is created below.
-                Torvonix.Foundation.Configuration.Config configCreated = ConfigScenario.GetConfigByPath(newConfigPath);
-
-                return configCreated;
+                return ConfigScenario.GetConfigByPath(newConfigPath);
             }
             catch (Exception)
             {

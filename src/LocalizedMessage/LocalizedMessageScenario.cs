@@ -1,6 +1,5 @@
 using Torvonix.Foundation.BusinessObjects.Cultures;
 using Torvonix.Foundation.BusinessOrchestration.LocalizationManagement.InputObjects;
-using Torvonix.Foundation.BusinessOrchestration.LocalizationManagement.OutputObjects;
 using System;
 using System.Linq;
 using TestScenarios.GenericServicesScenario;
@@ -155,7 +154,7 @@ namespace TestScenarios.LocalizedMessage
             Refresh();
             try
             {
-                FullUpdateLocalizedMessageOutput result = new FullUpdateLocalizedMessageInput()
+                new FullUpdateLocalizedMessageInput()
                 {
                     LocalizedMessagesToRemove = LocalizedMessages
                 }.FullUpdateLocalizedMessageSync();

@@ -98,9 +98,7 @@ namespace TestScenarios.Multimedia
             {
                 // The folder is created under no parent, at the root, and is kept so that TearDown
                 // can terminate it.
-                var aFolder = FolderOperations.CreateFolder(null, String.Format("Z_Automatic_Folder_{0}", Utilities.GetUniqueKey()));
-
-                this.Folder = aFolder;
+                this.Folder = FolderOperations.CreateFolder(null, String.Format("Z_Automatic_Folder_{0}", Utilities.GetUniqueKey()));
                 this.Multimedia.Folder = this.Folder;
             }
 
@@ -130,12 +128,12 @@ namespace TestScenarios.Multimedia
 
                 if (this.Multimedia != null)
                 {
-                    DeleteMultimediaInput Input = new DeleteMultimediaInput()
+                    DeleteMultimediaInput deleteInput = new DeleteMultimediaInput()
                     {
                         Multimedia = this.Multimedia,
                         IgnoreLastServiceId = true
                     };
-                    Input.DeleteMultimediaSync();
+                    deleteInput.DeleteMultimediaSync();
                 }
             }
 

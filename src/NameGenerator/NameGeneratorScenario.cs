@@ -237,7 +237,7 @@ namespace TestScenarios.NameGenerator
                 // add basic tokens if no tokens were provided
                 if (_tokensToCreate.Count == 0)
                 {
-                    GeneratorToken token1 = new GeneratorToken()
+                    GeneratorToken entityNameToken = new GeneratorToken()
                     {
                         CalculationMethod = CalculationMethod.EntityName,
                         Name = "EntityNameToken",
@@ -246,7 +246,7 @@ namespace TestScenarios.NameGenerator
                         Format = null,
                         Value = _entityName
                     };
-                    GeneratorToken token2 = new GeneratorToken()
+                    GeneratorToken dateTimeToken = new GeneratorToken()
                     {
                         CalculationMethod = CalculationMethod.DateTime,
                         Name = "DateTimeToken",
@@ -254,7 +254,7 @@ namespace TestScenarios.NameGenerator
                         Description = "Second Token for the " + nameGeneratorName,
                         Format = "yyyyMMdd"
                     };
-                    GeneratorToken token3 = new GeneratorToken()
+                    GeneratorToken rollOverCounterToken = new GeneratorToken()
                     {
                         CalculationMethod = CalculationMethod.RollOverCounter,
                         Name = "RollOverCounterToken",
@@ -264,9 +264,9 @@ namespace TestScenarios.NameGenerator
                     };
 
                     // add to the collections of tokens to create;
-                    _tokensToCreate.Add(token1);
-                    _tokensToCreate.Add(token2);
-                    _tokensToCreate.Add(token3);
+                    _tokensToCreate.Add(entityNameToken);
+                    _tokensToCreate.Add(dateTimeToken);
+                    _tokensToCreate.Add(rollOverCounterToken);
                 }
 
                 // The created generator keeps the same collection object that AddToken fills,
@@ -295,8 +295,7 @@ namespace TestScenarios.NameGenerator
                     NameGenerator = this._nameGenerator,
                     IgnoreLastServiceId = true
                 };
-                TerminateNameGeneratorInput terminateInput = input;
-                terminateInput.TerminateNameGeneratorSync();
+                input.TerminateNameGeneratorSync();
             }
         }
     }

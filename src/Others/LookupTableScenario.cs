@@ -182,8 +182,7 @@ namespace TestScenarios.Others
 
             // Terminate
             TerminateLookupTableInput terminateLookupTable = new TerminateLookupTableInput { LookupTable = luTable, IgnoreLastServiceId = true };
-            LookupTable terminatedLookupTb = terminateLookupTable.TerminateLookupTableSync().LookupTable;
-            return terminatedLookupTb;
+            return terminateLookupTable.TerminateLookupTableSync().LookupTable;
         }
 
         /// <summary>
@@ -258,7 +257,7 @@ namespace TestScenarios.Others
             {
                 // Matching ignores case, so "production" is treated as already present when
                 // "Production" exists, and is not added again.
-                var lookupTableValue = lookupTable.Values.FirstOrDefault(E => E.Value.Equals(value, StringComparison.InvariantCultureIgnoreCase));
+                var lookupTableValue = lookupTable.Values.FirstOrDefault(existing => existing.Value.Equals(value, StringComparison.InvariantCultureIgnoreCase));
 
                 if (lookupTableValue == null)
                 {

@@ -96,9 +96,9 @@ namespace TestScenarios.Others
             // service error.
             try
             {
-                GetRoleByNameInput GetRole = new GetRoleByNameInput();
-                GetRole.Name = roleName;
-                role = GetRole.GetRoleByNameSync().Role;
+                GetRoleByNameInput getRoleInput = new GetRoleByNameInput();
+                getRoleInput.Name = roleName;
+                role = getRoleInput.GetRoleByNameSync().Role;
             }
             catch
             {

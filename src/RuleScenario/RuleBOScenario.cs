@@ -89,15 +89,15 @@ namespace TestScenarios.RuleScenario
         /// <returns>DEE Rule created</returns>
         public static Action DEE_SimpleDeeRule_Create()
         {
-            Action expectedDeeRuleBO = new Action();
+            Action deeAction = new Action();
             CreateActionInput createActionInput = new CreateActionInput();
             CreateActionOutput createActionOutput = new CreateActionOutput();
-            expectedDeeRuleBO.Name = "NameGeneratorNoInputRule";
-            expectedDeeRuleBO.Description = "NameGeneratorNoInputRule";
-            expectedDeeRuleBO.IsEnabled = true;
+            deeAction.Name = "NameGeneratorNoInputRule";
+            deeAction.Description = "NameGeneratorNoInputRule";
+            deeAction.IsEnabled = true;
 
             GetActionByNameInput getActionInput = new GetActionByNameInput();
-            getActionInput.Name = expectedDeeRuleBO.Name;
+            getActionInput.Name = deeAction.Name;
 
             try
             {
@@ -110,9 +110,9 @@ namespace TestScenarios.RuleScenario
                 try
                 {
                     // The path is relative to the test's working directory, two levels up from it.
-                    expectedDeeRuleBO.ActionCode = Utilities.GetDeeRuleCode(@"..\..\DEERules\NameGeneratorNoInputRule.cs");
+                    deeAction.ActionCode = Utilities.GetDeeRuleCode(@"..\..\DEERules\NameGeneratorNoInputRule.cs");
 
-                    createActionInput.Action = expectedDeeRuleBO;
+                    createActionInput.Action = deeAction;
                     createActionOutput = createActionInput.CreateActionSync();
                 }
                 catch (Exception ex)
@@ -132,13 +132,12 @@ namespace TestScenarios.RuleScenario
         /// </summary>
         private bool GetDeeRule()
         {
-            Action deeRuleBOOutput = null;
             try
             {
-                deeRuleBOOutput = new GetActionByNameInput
+                new GetActionByNameInput
                 {
                     Name = this.DeeRuleOption.ToString()
-                }.GetActionByNameSync().Action;
+                }.GetActionByNameSync();
 
                 return true;
             }
@@ -189,20 +188,20 @@ namespace TestScenarios.RuleScenario
         public void Setup()
         {
             //Get or create the DEE action used by the rule
-            Action expectedDeeRuleBO = CreateDeeRule(DeeRuleOption);
+            Action deeAction = CreateDeeRule(DeeRuleOption);
 
             // The rule must point at the action's actual name, which comes from DeeRuleOption and
             // not from the constructor default.
-            Rule.DEERule = expectedDeeRuleBO.Name;
+            Rule.DEERule = deeAction.Name;
 
             // The rule needs an effective action version; a newly created action is made effective
             // here, while an existing effective one is left unchanged.
-            if (expectedDeeRuleBO.UniversalState != UniversalState.Effective)
+            if (deeAction.UniversalState != UniversalState.Effective)
             {
                 // Test Method MakeActionVersionEffective
-                expectedDeeRuleBO = new MakeActionVersionEffectiveInput
+                deeAction = new MakeActionVersionEffectiveInput
                 {
-                    Action = expectedDeeRuleBO
+                    Action = deeAction
                 }.MakeActionVersionEffectiveSync().Action;
             }
             // Scope stays null unless a caller set it before Setup.

@@ -255,23 +255,23 @@ namespace TestScenarios.StateModelScenario
             {
                 // For state i, pass j links to i+(j+1) and i-(j+1) when they are in range. With 4
                 // states and 1 per state this gives 0→1, 1→2, 1→0, 2→3, 2→1, 3→2.
-                int aux_i = i - 1;
-                int aux_j = i + 1;
+                int lowerIndex = i - 1;
+                int upperIndex = i + 1;
 
                 for (int j = 0; j < numberOfTransitionsPerState; j++)
                 {
-                    if (aux_j < stateModelStateCollection.Count)
+                    if (upperIndex < stateModelStateCollection.Count)
                     {
-                        stateModelTransitionCollection.Add(CreateStateModelTransition(stateModelStateCollection[i], stateModelStateCollection[aux_j]));
+                        stateModelTransitionCollection.Add(CreateStateModelTransition(stateModelStateCollection[i], stateModelStateCollection[upperIndex]));
                     }
 
-                    if (aux_i >= 0)
+                    if (lowerIndex >= 0)
                     {
-                        stateModelTransitionCollection.Add(CreateStateModelTransition(stateModelStateCollection[i], stateModelStateCollection[aux_i]));
+                        stateModelTransitionCollection.Add(CreateStateModelTransition(stateModelStateCollection[i], stateModelStateCollection[lowerIndex]));
                     }
 
-                    aux_i--;
-                    aux_j++;
+                    lowerIndex--;
+                    upperIndex++;
                 }
             }
 

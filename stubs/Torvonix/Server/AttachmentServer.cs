@@ -125,8 +125,8 @@ namespace Torvonix.Foundation.Server
                         response.Content = new StringContent(AttachmentServer.Upload(file.Headers.ContentDisposition.FileName.Trim('"'), file.ReadAsByteArrayAsync().Result));
                         break;
                     case "/api/GenericService/DownloadAttachment":
-                        HttpContent id = parts.First(p => p.Headers.ContentDisposition?.Name?.Trim('"') == "attachment-id");
-                        StoredFile stored = AttachmentServer.Download(long.Parse(id.ReadAsStringAsync().Result));
+                        HttpContent idPart = parts.First(p => p.Headers.ContentDisposition?.Name?.Trim('"') == "attachment-id");
+                        StoredFile stored = AttachmentServer.Download(long.Parse(idPart.ReadAsStringAsync().Result));
                         response.Content = new ByteArrayContent(stored.Content);
                         response.Content.Headers.ContentDisposition = new ContentDispositionHeaderValue("attachment") { FileName = stored.Attachment.Filename };
                         break;

@@ -189,7 +189,7 @@ namespace Torvonix.Foundation.Server
         {
             Entity entity = (Entity)Store.Get(value.GetType(), value.Id);
             string path = entity.Name;
-            Folder folder = (entity as Folder) != null ? ((Folder)entity).ParentFolder : FolderOf(entity);
+            Folder folder = entity is Folder own ? own.ParentFolder : FolderOf(entity);
             while (folder != null)
             {
                 folder = Store.Get<Folder>(folder.Id);

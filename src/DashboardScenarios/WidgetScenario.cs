@@ -127,19 +127,20 @@ namespace TestScenarios.DashboardScenarios
                         // The local copy is marked Terminated without another read.
                         Widget.UniversalState = UniversalState.Terminated;
                     }
-                }
-                // The folder of a widget that this scenario created and removed is terminated,
-                // unless it is the shared folder named "widgets" (any case). A null Folder throws
-                // here and the catch hides it.
-                if (widgetCreated && Widget != null && !Widget.IsSystem && Widget.Folder.Id > 0 && !Widget.Folder.Name.Equals("widgets", StringComparison.InvariantCultureIgnoreCase))
-                {
-                    Folder folder = (new GetObjectByIdInput() { Id = Widget.Folder.Id, Type = new Folder() }).GetObjectByIdSync().Instance as Folder;
 
-                    if (folder.UniversalState != UniversalState.Terminated)
+                    // The folder of the removed widget is terminated, unless it is the shared
+                    // folder named "widgets" (any case). A null Folder throws here and the catch
+                    // hides it.
+                    if (Widget != null && Widget.Folder.Id > 0 && !Widget.Folder.Name.Equals("widgets", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        TerminateObjectInput terminateObjectInput = new TerminateObjectInput() { Object = folder };
-                        terminateObjectInput.IgnoreLastServiceId = true;
-                        terminateObjectInput.TerminateObjectSync();
+                        Folder folder = (new GetObjectByIdInput() { Id = Widget.Folder.Id, Type = new Folder() }).GetObjectByIdSync().Instance as Folder;
+
+                        if (folder.UniversalState != UniversalState.Terminated)
+                        {
+                            TerminateObjectInput terminateObjectInput = new TerminateObjectInput() { Object = folder };
+                            terminateObjectInput.IgnoreLastServiceId = true;
+                            terminateObjectInput.TerminateObjectSync();
+                        }
                     }
                 }
             }
